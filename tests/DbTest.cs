@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Linq;
+using CalmeVik.GBMMS.Common;
+using CalmeVik.GBMMS.Facade;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CalmeVik.GBMMS.Tests
+{
+    /// <summary>
+    /// Each test starts on a fresh database and behind the licence check, as the program does:
+    /// the installer's step, then the Admin login, then IsOfficialCustomer.
+    /// </summary>
+    public abstract class DbTest : IDisposable
+    {
+        protected DbTest()
+        {
+            string db = Environment.GetEnvironmentVariable("GBMMS_TEST_DB");
+            if (db != null) SettingsXml.ConnectionString = "Host=localhost;Database=" + db + ";Username=gbmms;Password=gbmms";
+            string schema = string.Concat(Directory.GetFiles(DataBaseInfo.GetSysPath() + "DB", "*.sql").OrderBy(f => f).Select(File.ReadAllText));
+            new AccessDataBase().ExecuteSql("drop schema public cascade; create schema public;" + schema);
+            LoginFCD.CreateInstallerFile();
+            new LoginFCD().SetUserLogin(0);
+            Assert.True(new UserFCD().IsOfficialCustomer());
+        }
+
+        public virtual void Dispose()
+        {
+            File.Delete(DataBaseInfo.GetSysPath() + "DiskDrive.dll");
+            File.Delete(DataBaseInfo.GetSysPath() + "WinUser.sys");
+        }
+    }
+}
