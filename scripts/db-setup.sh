@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")/.."
 ver=$(pg_lsclusters -h | awk '$2=="main"{print $1; exit}')
-pg_ctlcluster "$ver" main start 2>/dev/null || true
+pg_ctlcluster "$ver" main start >/dev/null 2>&1 || true
 pg() { su postgres -c "psql -qtAc \"$1\""; }
 [ "$(pg "select 1 from pg_roles where rolname='gbmms'")" = 1 ] || pg "create role gbmms login password 'gbmms'"
 [ "$(pg "select 1 from pg_database where datname='gbmms'")" = 1 ] || pg "create database gbmms owner gbmms"

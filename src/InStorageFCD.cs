@@ -858,7 +858,7 @@ namespace CalmeVik.GBMMS.Facade
             // code.
             mdcBatch.OutPrice = mdcBatchBLL.GetOutPrice(mdcBatch.BarCode);
             mdcBatch.PriceCode = mdcBatchBLL.GetPriceCode(mdcBatch.BarCode);
-            if ((dataRow.Cells["ProductionDate"].Value.ToString() == "") | (dataRow.Cells["EffectiveDate"].Value.ToString() == "0001-01-01"))
+            if ((dataRow.Cells["ProductionDate"].Value.ToString() == "") | (dataRow.Cells["ProductionDate"].Value.ToString() == "0001-01-01"))
             {
                 mdcBatch.ProductionDate = DateTime.Parse(DEFALT_DATE);
             }

@@ -426,9 +426,9 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int DeleteGuideRecord()
         {
-            // Clears the whole guide-sales table with no filter, so per-guide totals start again
-            // from zero after logout.
-            return consumptionBLL.Delete();
+            // Clears the whole guide-sales table (not the consumptions) with no filter, so
+            // per-guide totals start again from zero after logout.
+            return consumptionBLL.DeleteGuideRecord();
         }
 
     }

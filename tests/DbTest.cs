@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using CalmeVik.GBMMS.Common;
 using CalmeVik.GBMMS.Facade;
 using Xunit;
@@ -19,7 +18,7 @@ namespace CalmeVik.GBMMS.Tests
         {
             string db = Environment.GetEnvironmentVariable("GBMMS_TEST_DB");
             if (db != null) SettingsXml.ConnectionString = "Host=localhost;Database=" + db + ";Username=gbmms;Password=gbmms";
-            string schema = string.Concat(Directory.GetFiles(DataBaseInfo.GetSysPath() + "DB", "*.sql").OrderBy(f => f).Select(File.ReadAllText));
+            string schema = File.ReadAllText(DataBaseInfo.GetSysPath() + "DB" + Path.DirectorySeparatorChar + "GBMMS.sql");
             new AccessDataBase().ExecuteSql("drop schema public cascade; create schema public;" + schema);
             LoginFCD.CreateInstallerFile();
             new LoginFCD().SetUserLogin(0);

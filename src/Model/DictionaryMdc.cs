@@ -1,0 +1,16 @@
+namespace CalmeVik.GBMMS.Model
+{
+    public class DictionaryMdc
+    {
+        public int ID { get; set; }
+        public string BarCode { get; set; }
+        public string Name { get; set; }
+        public string ChsCode { get; set; }
+        public string Standards { get; set; }
+        public string UnitCode { get; set; }
+        public string DrugFormCode { get; set; }
+        public string TypeCode { get; set; }
+        public string ProductionFactoryCode { get; set; }
+        public string LicenseTitle { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace CalmeVik.GBMMS.Model
+{
+    public class MdcBatch
+    {
+        public string BarCode { get; set; }
+        public System.DateTime InStorageDate { get; set; }
+        public string BatchNumber { get; set; }
+        public System.DateTime ProductionDate { get; set; }
+        public System.DateTime EffectiveDate { get; set; }
+        public string SupplyFactoryCode { get; set; }
+        public int InCount { get; set; }
+        public int Count { get; set; }
+        public float InPrice { get; set; }
+        public float OutPrice { get; set; }
+        public string PriceCode { get; set; }
+    }
+}

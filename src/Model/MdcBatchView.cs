@@ -1,0 +1,6 @@
+namespace CalmeVik.GBMMS.Model
+{
+    public class MdcBatchView : MdcBatch
+    {
+    }
+}

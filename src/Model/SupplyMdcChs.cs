@@ -1,0 +1,15 @@
+namespace CalmeVik.GBMMS.Model
+{
+    public class SupplyMdcChs
+    {
+        public int ID { get; set; }
+        public string SupplyFactoryCode { get; set; }
+        public string ChsMdcID { get; set; }
+        public string Name { get; set; }
+        public string ChsCode { get; set; }
+        public string Standards { get; set; }
+        public string UnitCode { get; set; }
+        public string ProductionAreaCode { get; set; }
+        public float Price { get; set; }
+    }
+}

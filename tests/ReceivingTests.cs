@@ -1,0 +1,302 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using CalmeVik.GBMMS.Common;
+using CalmeVik.GBMMS.Facade;
+using CalmeVik.GBMMS.Model;
+using Xunit;
+
+namespace CalmeVik.GBMMS.Tests
+{
+    public class ReceivingTests : DbTest
+    {
+        private InStorageFCD f = new InStorageFCD();
+        private InterPlanFCD plans = new InterPlanFCD();
+        private StorageManageFCD storage = new StorageManageFCD();
+        private string day = DateTime.Today.ToString("yyyyMMdd");
+
+        // One grid row holding the named cells, as the receiving and plan forms show them.
+        private static DataGridViewRow Row(params object[] nameValues)
+        {
+            DataGridView grid = new DataGridView();
+            object[] values = new object[nameValues.Length / 2];
+            for (int i = 0; i < values.Length; i++)
+            {
+                grid.Columns.Add((string)nameValues[2 * i], (string)nameValues[2 * i]);
+                values[i] = nameValues[2 * i + 1];
+            }
+            grid.Rows.Add(values);
+            return grid.Rows[0];
+        }
+
+        private MdcInVouchers Voucher(string id)
+        {
+            return new MdcInVouchers { ID = id, VoucherNo = "NO1", VoucherDate = DateTime.Today, InStorageType = "000001", SupplyFactory = "华北制药", InWorker = "Admin", Memo = "" };
+        }
+
+        // Receives one western line on a new voucher as the receiving form does; gives the voucher ID.
+        private string Receive(string barCode, int count)
+        {
+            string vid = f.GetNewMdcInVouchersID("RX" + day);
+            f.InsertMdcInVouchers(Voucher(vid));
+            DataGridViewRow row = Row("InStorageID", vid, "BarCode", barCode, "ChsCode", "AMXL", "Count", count.ToString(), "LicenseTitle", "H1", "Name", "阿莫西林",
+                "Price", "2.5", "Standards", "0.25g*24", "SupplyFactoryCode", "000001", "TypeCode", "01", "UnitCode", "000001", "DrugFormCode", "000001",
+                "ProductionFactoryCode", "000001", "ProductionDate", "2026-01-15", "InDate", "2026-02-01", "EffectiveDate", "0001-01-01", "BatchNumber", "B1", "Worker", "Admin");
+            f.InsertInStorageHistory(f.ToInStorageHistory(row));
+            if (!f.IsMdcRoomExistBarCode(barCode))
+                f.InsertMdcRoom(f.ToMdcRoom(row));
+            f.IntertMdcBatch(f.ToMdcBatch(row));
+            f.UpdateMdcInState(vid);
+            return vid;
+        }
+
+        private string ReceiveChs(string id, int count)
+        {
+            string vid = f.GetNewMdcChsInVouchersID("RZ" + day);
+            f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = vid, VoucherDate = DateTime.Today, InWorker = "Admin" });
+            DataGridViewRow row = Row("InStorageID", vid, "ChsMdcID", id, "ChsCode", "DG", "Count", count.ToString(), "Name", "当归", "Price", "0.3", "Standards", "片",
+                "SupplyFactoryCode", "000001", "TypeCode", "01", "UnitCode", "000001", "ProductionAreaCode", "甘肃", "InDate", "", "Worker", "Admin");
+            f.InsertInChsStorageHistory(f.ToInChsStorageHistory(row));
+            if (!f.IsMdcChsRoomExistID(id))
+                f.InsertMdcChsRoom(f.ToMdcChsRoom(row));
+            f.IntertMdcChsBatch(f.ToMdcChsBatch(row));
+            f.UpdateMdcInState(vid);
+            return vid;
+        }
+
+        [Fact]
+        public void J14_InVouchers()
+        {
+            string pre = "RX" + day;
+            Assert.Equal(pre + "0001", f.GetNewMdcInVouchersID(pre));
+            f.InsertMdcInVouchers(Voucher(pre + "0001"));
+            f.InsertMdcInVouchers(Voucher(pre + "0002"));
+            Assert.Equal(pre + "0003", f.GetNewMdcInVouchersID(pre));
+            Assert.True(f.IsExistMdcInVouchersNo("0002"));
+            Assert.False(f.IsExistMdcInVouchersNo("0003"));
+            Assert.Equal(2, f.GetMdcInVouchersCount());
+            Assert.Equal(pre + "0001", f.First(pre + "0002").Rows[0]["ID"]);
+            Assert.Equal(pre + "0002", f.Next(pre + "0001").Rows[0]["ID"]);
+            Assert.Empty(f.Next(pre + "0002").Rows);
+            Assert.Equal(pre + "0001", f.Previous(pre + "0002").Rows[0]["ID"]);
+            Assert.Equal(pre + "0002", f.Last(pre + "0001").Rows[0]["ID"]);
+
+            Assert.False(storage.GetMdcInVouchers(pre + "0001").IsIn);
+            f.UpdateMdcInState(pre + "0001");
+            MdcInVouchersView view = storage.GetMdcInVouchers(pre + "0001");
+            Assert.True(view.IsIn);
+            Assert.Equal("华北制药", view.SupplyFactory);
+            Assert.Equal(1, f.DeleteMdcInVouchers(pre + "0002"));
+            Assert.Single(f.GetMdcInVouchers().Rows);
+
+            string zid = f.GetNewMdcChsInVouchersID("RZ" + day);
+            Assert.Equal(1, f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = zid, VoucherDate = DateTime.Today }));
+            Assert.Equal(1, f.GetMdcChsInVouchersCount());
+            Assert.Single(f.GetMdcInVouchers(zid).Rows);
+            Assert.Single(f.GetMdcChsInVouchersByNo("0001").Rows);
+            Assert.Equal(zid, f.Last(zid).Rows[0]["ID"]);
+            Assert.Equal(1, f.DeleteMdcChsInVouchers(zid));
+            Assert.Empty(f.GetMdcChsInVouchers().Rows);
+        }
+
+        [Fact]
+        public void J15_DraftLines()
+        {
+            string vid = "RX" + day + "0001";
+            InStorage s = new InStorage { InStorageID = vid, BarCode = "6901", ChsCode = "AMXL", Name = "阿莫西林", Count = 5, Price = 2.5f, TypeCode = "01", InDate = DateTime.Today };
+            Assert.Equal(1, f.InsertInStorage(s));
+            Assert.True(f.IsInStorageExistName("6901", "阿莫西林", vid));
+            Assert.Single(f.GetInStorageByChsCode("amx", vid).Rows);
+            Assert.Single(f.GetInStorage("01", vid).Rows);
+            Assert.Empty(f.GetInStorage("02", vid).Rows);
+            s.Count = 8;
+            Assert.Equal(1, f.UpdateInStorage(s));
+            s.Name = "阿莫西林胶囊";
+            Assert.Equal(1, f.UpdateInStorage(s, vid, "6901", "阿莫西林"));
+            DataRow line = f.GetInStorageByBarCode("6901", vid).Rows[0];
+            Assert.Equal(8, Convert.ToInt32(line["Count"]));
+            Assert.Equal("阿莫西林胶囊", line["Name"]);
+            Assert.Equal(1, f.DeleteInStorage("6901", "阿莫西林胶囊", vid));
+            Assert.Empty(f.GetInStorage(vid).Rows);
+
+            string zid = "RZ" + day + "0001";
+            InChsStorage c = new InChsStorage { InStorageID = zid, ChsMdcID = "41", ChsCode = "DG", Name = "当归", Count = 3, TypeCode = "01" };
+            Assert.Equal(1, f.InsertInChsStorage(c));
+            Assert.True(f.IsInChsStorageExistName("41", "当归", zid));
+            Assert.Single(f.GetInChsStorageByChsCode("dg", zid).Rows);
+            Assert.Single(f.GetInChsStoragById("41").Rows);
+            c.Count = 4;
+            Assert.Equal(1, f.UpdateInChsStorage(c, zid, "41", "当归"));
+            Assert.Equal(4, Convert.ToInt32(f.GetInChsStorage("01", zid).Rows[0]["Count"]));
+            Assert.Equal(1, f.DeleteInChsStorage("41", "当归", zid));
+            Assert.Empty(f.GetInChsStorage(zid).Rows);
+        }
+
+        [Fact]
+        public void J16_CommitReceipt()
+        {
+            string vid = Receive("6901", 5);
+            Assert.Equal(5, f.GetMdcRoomView("6901").Count);
+            Assert.Equal(5, f.GetMdcBatchView("6901").Count);
+            DataRow batch = storage.GetMdcBatch("6901").Rows[0];
+            Assert.Equal(new DateTime(2026, 1, 15), batch["ProductionDate"]);
+            Assert.Equal(new DateTime(1753, 1, 1), batch["EffectiveDate"]);
+            Assert.Single(f.GetInStorageByID(vid).Rows);
+            Assert.True(f.IsInStoreHistory("6901", DateTime.Today));
+            Assert.True(f.IsPlanInStore("6901", new DateTime(2026, 2, 1)));
+            Assert.False(f.IsPlanInStore("6901", new DateTime(2026, 2, 2)));
+            Assert.True(storage.GetMdcInVouchers(vid).IsIn);
+
+            string zid = ReceiveChs("41", 3);
+            Assert.Equal(3, f.GetMdcChsRoomView("41").Count);
+            Assert.Equal(3, f.GetMdcChsBatchView("41").Count);
+            Assert.Single(f.GetInChsStorageByID(zid).Rows);
+            Assert.True(f.IsInChsStoreHistory("41", DateTime.Today));
+            Assert.True(f.IsPlanInChsStore("41", new DateTime(1753, 1, 1)));
+        }
+
+        [Fact]
+        public void J17_LookUpsWhileReceiving()
+        {
+            string vid = Receive("6901", 5);
+            ReceiveChs("41", 3);
+            Assert.Single(f.GetMdcInStorageByBarCode("6901").Rows);
+            Assert.Single(f.GetMdcInStorageByChsCode("amx").Rows);
+            Assert.Single(f.GetMdcChsInStorageByID("41").Rows);
+            Assert.Single(f.GetMdcChsInStorageByChsCode("dg").Rows);
+            Assert.Equal("阿莫西林", f.GetInStorageByID(vid).Rows[0]["Name"]);
+            storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A00003", Name = "自编" });
+            Assert.Equal("SYS_A00003", f.GetNewSysBarCode(10, "SYS_"));
+
+            f.InsertInStorage(new InStorage { InStorageID = vid, BarCode = "6902", Name = "x" });
+            f.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "42", Name = "y" });
+            Assert.Equal(1, f.DeleteInStorage());
+            Assert.Equal(1, f.DeleteInChsStorage());
+        }
+
+        [Fact]
+        public void J18_ReceivingHistory()
+        {
+            Receive("6901", 5);
+            DateTime today = DateTime.Today;
+            Assert.Single(f.GetInStorageHistory(today.AddDays(-3), today.AddDays(3)).Rows);
+            Assert.Single(f.GetInStorageHistory(today, today).Rows);
+            Assert.Empty(f.GetInStorageHistory(today.AddDays(-3), today.AddDays(-1)).Rows);
+            Assert.Single(f.GetInStorageHistory(today.AddDays(-1), today, "01").Rows);
+            Assert.Empty(f.GetInStorageHistory(today.AddDays(-1), today, "02").Rows);
+            Assert.Single(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6901").Rows);
+            Assert.Empty(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6902").Rows);
+            Assert.Single(f.GetInStorageHistoryByChsCode(today, today, "AMX").Rows);
+        }
+
+        [Fact]
+        public void J19_SystemBarCodesAndIDs()
+        {
+            f.InsertInStorage(new InStorage { InStorageID = "RX1", BarCode = "SYS_A00007", Name = "自编" });
+            storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A00003", Name = "自编" });
+            Assert.Equal("SYS_A00008", CommonFCD.GetNewSysBarCode());
+            Assert.True(CommonFCD.IsSysExistBarCode("SYS_A00007"));
+            Assert.True(CommonFCD.IsSysExistBarCode("SYS_A00003"));
+            Assert.False(CommonFCD.IsSysExistBarCode("SYS_A00008"));
+
+            f.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "41", Name = "当归" });
+            Assert.Equal(42, CommonFCD.GetNewSysID());
+            Assert.True(CommonFCD.IsSysExistID("41"));
+            Assert.False(CommonFCD.IsSysExistID("42"));
+        }
+
+        [Fact]
+        public void J20_PurchasePlans()
+        {
+            InterPlan plan = plans.ToInterPlan(Row("BarCode", "6901", "ChsCode", "AMXL", "InCount", "10", "LicenseTitle", null, "Name", "阿莫西林", "InPrice", "2.5",
+                "ProductionFactoryCode", "000001", "Standards", "0.25g*24", "SupplyFactoryCode", null, "TypeCode", "01", "UnitCode", "000001", "DrugFormCode", "000001"));
+            Assert.Equal(1, plans.InsertInterPlan(plan));
+            Assert.True(plans.IsInterPlanExistName("6901", "阿莫西林"));
+            Assert.Single(plans.GetInterPlanBySFNull().Rows);
+            Assert.Empty(plans.GetInterPlanBySF("000001").Rows);
+            plan.SupplyFactoryCode = "000001";
+            plan.Count = 12;
+            Assert.Equal(1, plans.UpdateInterPlan(plan));
+            Assert.Single(plans.GetInterPlanBySF("01", "000001").Rows);
+            Assert.Empty(plans.GetInterPlanBySFNull("01").Rows);
+            Assert.Single(plans.GetInterPlanByChsCode("amx").Rows);
+            Assert.Single(plans.GetInterPlan("01").Rows);
+            // A plan line is read back into the plan grid and becomes a draft line of a receipt.
+            Assert.Equal(12, Convert.ToInt32(plans.GetInterPlan().Rows[0]["InCount"]));
+            InStorage s = f.ToInStorage(f.GetInterPlan().Rows[0]);
+            Assert.Equal(12, s.Count);
+            Assert.Equal("Admin", s.Worker);
+            Assert.Equal(DateTime.Today, s.InDate);
+            Assert.Equal(1, plans.DeleteInterPlan("6901", "阿莫西林"));
+
+            InterChsPlan chs = plans.ToInterChsPlan(Row("ID", "41", "ChsCode", "DG", "InCount", "3", "Name", "当归", "InPrice", "", "ProductionAreaCode", "甘肃",
+                "Standards", "片", "SupplyFactoryCode", "000002", "TypeCode", "01", "UnitCode", "000001"));
+            Assert.Equal(1, plans.InsertInterChsPlan(chs));
+            Assert.True(plans.IsInterChsPlanExistName("41", "当归"));
+            Assert.Single(plans.GetInterChsPlanBySF("01", "000002").Rows);
+            Assert.Single(plans.GetInterChsPlanByChsCode("dg").Rows);
+            chs.Name = "全当归";
+            Assert.Equal(1, plans.UpdateInterChsPlan(chs, "41", "当归"));
+            Assert.Equal("41", plans.GetInterChsPlan("01").Rows[0]["ID"]);
+            Assert.Equal("全当归", f.ToInChsStorage(f.GetInterChsPlan().Rows[0]).Name);
+            Assert.Equal(1, plans.DeleteInterChsPlan());
+        }
+
+        [Fact]
+        public void J21_StockFiguresForPlanning()
+        {
+            Receive("6901", 5);
+            Receive("6902", 30);
+            MdcRoomView room = f.GetMdcRoomView("6901");
+            room.MinStorage = 10;
+            room.MaxStorage = 20;
+            storage.UpdateMdcRoom(room);
+            DataTable dt = plans.GetInPlanRoom();
+            Assert.Single(dt.Rows);
+            Assert.Equal("6901", dt.Rows[0]["BarCode"]);
+            Assert.Equal(15, Convert.ToInt32(dt.Rows[0]["InCount"]));
+            Assert.Single(plans.GetInPlanRoom("01").Rows);
+            Assert.Empty(plans.GetInPlanRoom("02").Rows);
+
+            ReceiveChs("41", 3);
+            MdcChsRoomView chs = f.GetMdcChsRoomView("41");
+            chs.MinStorage = 5;
+            chs.MaxStorage = 9;
+            storage.UpdateMdcChsRoom(chs);
+            dt = plans.GetInChsPlanRoom();
+            Assert.Single(dt.Rows);
+            Assert.Equal(6, Convert.ToInt32(dt.Rows[0]["InCount"]));
+            Assert.Single(plans.GetInChsPlanRoom("01").Rows);
+        }
+
+        [Fact]
+        public void VoucherNumbersAndRouting()
+        {
+            // Another day's prefix and a longer tail don't count; "X" only as the first character routes to the herbal set.
+            f.InsertMdcInVouchers(Voucher("RX" + DateTime.Today.AddDays(-1).ToString("yyyyMMdd") + "0009"));
+            f.InsertMdcInVouchers(Voucher("RX" + day + "00099"));
+            Assert.Equal("RX" + day + "0001", f.GetNewMdcInVouchersID("RX" + day));
+            f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = "XZ0001", VoucherDate = DateTime.Today });
+            Assert.Single(f.GetMdcInVouchers("XZ0001").Rows);
+            f.UpdateMdcInState("XZ0001");
+            Assert.True(storage.GetMdcInVouchers("XZ0001").IsIn);
+        }
+
+        [Fact]
+        public void CompactingKeepsReceiptsOfBatchesInStock()
+        {
+            string kept = Receive("6901", 5);
+            string gone = Receive("6902", 2);
+            storage.ScrapsMdcOutStorage("6902", DateTime.Today, 2);
+            SysManageFCD sys = new SysManageFCD();
+            sys.PercentCompleting += p => { };
+            sys.AdjustFast();
+            Assert.Single(f.GetInStorageByID(kept).Rows);
+            Assert.Empty(f.GetInStorageByID(gone).Rows);
+            Assert.Single(f.GetMdcInVouchers(kept).Rows);
+            Assert.Empty(f.GetMdcInVouchers(gone).Rows);
+            Assert.False(new AccessDataBase().IsExistTable("TempInStorageHistory"));
+            Assert.False(new AccessDataBase().IsExistTable("TempMdcInVouchers"));
+        }
+    }
+}
