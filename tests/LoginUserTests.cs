@@ -112,7 +112,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.False(userFCD.IsOfficialCustomer());
 
             KeyCode kc = new KeyCode();
-            foreach (string code in new[] { null, "", "not base64!", "QUJDREVGR0g=" })
+            foreach (string code in new[] { null, "", "not base64!", "QUJDREVGR0g=", SecurityDES.ConvertSecString(Environment.MachineName) })
             {
                 Assert.False(kc.IsRegisterCode(code));
                 RegisterInfo.Code = code ?? "";
