@@ -16,8 +16,6 @@ namespace CalmeVik.GBMMS.Tests
     {
         protected DbTest()
         {
-            string db = Environment.GetEnvironmentVariable("GBMMS_TEST_DB");
-            if (db != null) SettingsXml.ConnectionString = "Host=localhost;Database=" + db + ";Username=gbmms;Password=gbmms";
             string schema = File.ReadAllText(DataBaseInfo.GetSysPath() + "DB" + Path.DirectorySeparatorChar + "GBMMS.sql");
             new AccessDataBase().ExecuteSql("drop schema public cascade; create schema public;" + schema);
             LoginFCD.CreateInstallerFile();
