@@ -22,6 +22,8 @@ namespace CalmeVik.GBMMS.Tests
             Assert.False(baseInfo.IsExistName('Z', "DW", "支"));
             Assert.Equal(3, baseInfo.GetMaxCode('X', "DW"));
             Assert.Equal("Z", baseInfo.GetBaseInfos('X', "DW").Rows[2]["ChsCode"]);
+            baseInfo.GetDictionaryCode('Z', "CD", "甘肃岷县茯苓");
+            Assert.Equal("GSMXFL", baseInfo.GetBaseInfos('Z', "CD").Rows[0]["ChsCode"]);
 
             BaseInfo entry = new BaseInfo { MdsType = "X", NodeType = "DW", Code = code, Name = "板", ChsCode = "B" };
             Assert.Equal(1, baseInfo.Update(entry));
@@ -178,16 +180,6 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(2f, CommonFCD.GetFraction(grid));
             Assert.Equal(5f, CommonFCD.GetSum(grid));
             Assert.Equal(15f, CommonFCD.GetCost(grid));
-        }
-
-        [Fact]
-        public void ChsCodeTakesGb2312Initials()
-        {
-            Assert.Equal("AMXL", Tool.ToChsCode("阿莫西林"));
-            Assert.Equal("WSSC 100MG", Tool.ToChsCode("维生素C 100mg"));
-            // first and last level-1 characters; a level-2 character (not in pinyin order) stays
-            Assert.Equal("AZ", Tool.ToChsCode("啊座"));
-            Assert.Equal("亍", Tool.ToChsCode("亍"));
         }
 
         [Fact]

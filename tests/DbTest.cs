@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using CalmeVik.GBMMS.Common;
 using CalmeVik.GBMMS.Facade;
+using Npgsql;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +19,12 @@ namespace CalmeVik.GBMMS.Tests
         {
             string schema = File.ReadAllText(DataBaseInfo.GetSysPath() + "DB" + Path.DirectorySeparatorChar + "GBMMS.sql");
             new AccessDataBase().ExecuteSql("drop schema public cascade; create schema public;" + schema);
+            // The schema's citext type is made anew each time: pooled connections must learn it again.
+            using (NpgsqlConnection conn = new NpgsqlConnection(SettingsXml.ConnectionString))
+            {
+                conn.Open();
+                conn.ReloadTypes();
+            }
             LoginFCD.CreateInstallerFile();
             new LoginFCD().SetUserLogin(0);
             Assert.True(new UserFCD().IsOfficialCustomer());

@@ -187,6 +187,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Single(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6901").Rows);
             Assert.Empty(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6902").Rows);
             Assert.Single(f.GetInStorageHistoryByChsCode(today, today, "AMX").Rows);
+            Assert.Single(f.GetInStorageHistoryByChsCode(today, today, "amx").Rows);
         }
 
         [Fact]
@@ -257,6 +258,10 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(15, Convert.ToInt32(dt.Rows[0]["InCount"]));
             Assert.Single(plans.GetInPlanRoom("01").Rows);
             Assert.Empty(plans.GetInPlanRoom("02").Rows);
+            MdcRoomView noMax = f.GetMdcRoomView("6902");
+            noMax.MinStorage = 40;
+            storage.UpdateMdcRoom(noMax);
+            Assert.Equal(10, Convert.ToInt32(plans.GetInPlanRoom().Select("BarCode='6902'")[0]["InCount"]));
 
             ReceiveChs("41", 3);
             MdcChsRoomView chs = f.GetMdcChsRoomView("41");

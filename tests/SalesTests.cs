@@ -81,7 +81,13 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(2, Convert.ToInt32(newLines.Rows.Cast<DataRow>().Single()["Count"]));
             Assert.Equal(id, newLines.Rows[0]["ConsumptionID"].ToString());
             // The next sale number follows the highest one of the day.
-            Assert.EndsWith("00002", sell.GetNewMdcConsumptionID());
+            string entered = sell.GetNewMdcConsumptionID();
+            Assert.EndsWith("00002", entered);
+            // A line keeps the price and price code entered at the till, not the batch's.
+            sell.SellOut(Grid(SellCols, new object[] { "6901", 1, 100, 1, 1.4f, "01", New, "P2" }), entered);
+            DataRow line = storage.GetRetail("6901", New).Rows.Cast<DataRow>().Single(r => r["ConsumptionID"].ToString() == entered);
+            Assert.Equal(1.4f, Convert.ToSingle(line["OutPrice"]));
+            Assert.Equal("P2", line["PriceCode"].ToString());
         }
 
         [Fact]
@@ -90,11 +96,12 @@ namespace CalmeVik.GBMMS.Tests
             ChsStock("88", 100);
             string id = sell.GetNewMdcChsConsumptionID();
             Assert.StartsWith("Z" + DateTime.Now.ToString("yyMMdd"), id);
-            sell.SellChsOut(Grid(ChsCols, new object[] { "88", 3, 10, 100, 0.1, 0.2, "g", Old, "P1" }), id);
+            sell.SellChsOut(Grid(ChsCols, new object[] { "88", 3, 10, 100, 0.1, 0.25, "g", Old, "P2" }), id);
             Assert.Equal(70, ChsLeft("88"));
             DataTable lines = member.GetRetailChsList(id);
             Assert.Equal(30, Convert.ToInt32(lines.Rows.Cast<DataRow>().Single()["Count"]));
             Assert.Equal("甘草", lines.Rows[0]["Name"].ToString());
+            Assert.Equal(0.25f + "P2", Convert.ToSingle(lines.Rows[0]["OutPrice"]) + lines.Rows[0]["PriceCode"].ToString());
         }
 
         [Fact]
@@ -244,11 +251,16 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(1, fcd.InsertOutContactShop(id, "W01"));
             fcd.OutStorage(Grid(SellCols, new object[] { "6904", 4, 100, 1, 2, "01", Old, "P1" }), id);
             fcd.OutBatchStorage(Grid(SellCols, new object[] { "6904", 5, 100, 1, 2, "01", New, "P1" }), id);
+            // A second out-storage on the day takes the next number.
+            string second = fcd.GetNewMdcConsumptionID("0003");
+            Assert.EndsWith("0002", second);
+            fcd.InsertOutContactShop(second, "W02");
+            fcd.OutBatchStorage(Grid(SellCols, new object[] { "6904", 1, 100, 1, 2, "01", New, "P1" }), second);
             Assert.Equal(0, Left("6904", Old));
-            Assert.Equal(4, Left("6904", New));
+            Assert.Equal(3, Left("6904", New));
             DataTable outLines = storage.GetOutRetail("6904", New);
-            Assert.Equal(6, outLines.Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["Count"])));
-            Assert.Equal("W01", outLines.Rows[0]["ContactShopCode"].ToString());
+            Assert.Equal(7, outLines.Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["Count"])));
+            Assert.Equal("W01 W01 W02", string.Join(" ", outLines.Rows.Cast<DataRow>().Select(r => r["ContactShopCode"]).OrderBy(c => c)));
             string chsId = fcd.GetNewMdcChsConsumptionID("0003");
             Assert.StartsWith("CZ03", chsId);
             string[] cols = ChsCols.Where(c => c != "Amount").ToArray();
@@ -256,6 +268,7 @@ namespace CalmeVik.GBMMS.Tests
             fcd.OutBatchChsStorage(Grid(cols, new object[] { "90", 20, 100, 0.1, 0.2, "g", Old, "P1" }), chsId);
             Assert.Equal(50, ChsLeft("90"));
             Assert.Equal(2, storage.GetOutRetailChs("90", Old).Rows.Count);
+            Assert.EndsWith("0002", fcd.GetNewMdcChsConsumptionID("0003"));
         }
 
         [Fact]
@@ -264,11 +277,14 @@ namespace CalmeVik.GBMMS.Tests
             Stock("6905", 1, 1);
             OutStorageFCD fcd = new OutStorageFCD();
             Assert.Equal(1, fcd.Insert("6905", 2, 3));
+            Assert.Equal(1, fcd.Update("6905", 2.5f, 2));
+            // The staged list, bound to a grid, goes out as it is.
+            DataGridView staged = new DataGridView { AllowUserToAddRows = false, BindingContext = new BindingContext(), DataSource = fcd.GetOutMdcStorage() };
+            Assert.Equal("阿莫西林", staged.Rows[0].Cells["Name"].Value.ToString());
+            fcd.OutStorage(staged, fcd.GetNewMdcConsumptionID("0003"));
+            Assert.Equal(0, Left("6905", Old) + Left("6905", New));
+            Assert.Equal(2.5f, Convert.ToSingle(storage.GetOutRetail("6905", Old).Rows[0]["OutPrice"]));
             Assert.Equal(1, fcd.Insert("6906", 2, 3));
-            Assert.Equal(1, fcd.Update("6905", 2.5f, 4));
-            DataRow row = fcd.GetOutMdcStorage().Rows[0];
-            Assert.Equal("阿莫西林", row["Name"].ToString());
-            Assert.Equal(4, Convert.ToInt32(row["SellCount"]));
             Assert.Equal(1, fcd.Delete("6905"));
             Assert.Equal(1, fcd.Delete());
             Assert.Empty(fcd.GetOutMdcStorage().Rows.Cast<DataRow>());

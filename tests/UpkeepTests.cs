@@ -186,6 +186,8 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal("2", repair.GetNewMaintenanceID());
             DataRow record = repair.GetMdcMaintenance(From, To).Rows.Cast<DataRow>().Single();
             Assert.Equal("阿莫西林", record["Name"]);
+            // with ChsCodeLike on a code matches as an ending only
+            Assert.Empty(repair.GetMdcMaintenanceByChsCode("mx", From, To).Rows);
             Assert.Equal(new[] { "6902" }, Column(repair.GetUnMdcMaintenance(From, To), "BarCode"));
             Assert.Equal(1, repair.Update(new MdcMaintenance { ID = id, BarCode = "6901", MaintenanceDate = DateTime.Today, Content = "resealed", Worker = "Admin" }));
             Assert.Equal("resealed", repair.GetMdcMaintenance(id).Rows[0]["Content"]);
@@ -222,7 +224,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Single(repair.GetMdcMaintenance("01", From, To).Rows);
             Assert.Empty(repair.GetMdcMaintenance("02", From, To).Rows);
             Assert.Empty(repair.GetUnMdcMaintenance("01", From, To).Rows);
-            Assert.Single(repair.GetMdcMaintenanceByChsCode("amx", From, To).Rows);
+            Assert.Single(repair.GetMdcMaintenanceByChsCode("mxl", From, To).Rows);
             Assert.Empty(repair.GetUnMdcMaintenanceByBarCode("6901", From, To).Rows);
             Assert.Single(repair.GetUnMdcMaintenanceByBarCode("6901", LastYearFrom, LastYearTo).Rows);
             Assert.Empty(repair.GetUnMdcMaintenanceByBarCode("6901").Rows);
@@ -230,7 +232,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Single(repair.GetMdcChsMaintenance("01", From, To).Rows);
             Assert.Equal(new[] { "89" }, Column(repair.GetUnMdcChsMaintenance("02", From, To), "ID"));
             Assert.Single(repair.GetMdcChsMaintenanceByBarCode("88", From, To).Rows);
-            Assert.Single(repair.GetMdcChsMaintenanceByChsCode("g", From, To).Rows);
+            Assert.Single(repair.GetMdcChsMaintenanceByChsCode("c", From, To).Rows);
             Assert.Single(repair.GetUnMdcChsMaintenanceByBarCode("89", From, To).Rows);
             Assert.Empty(repair.GetUnMdcChsMaintenanceByChsCode("gc", From, To).Rows);
         }

@@ -13,7 +13,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int GetMaxID(string pre)
         {
-            return Convert.ToInt32(db.GetScalar("select coalesce(max(cast(substr(ID, length(@p0) + 1) as integer)), 0) from Consumption where ID like @p0 || '%'", pre));
+            return Convert.ToInt32(db.GetScalar("select coalesce(max(cast(substr(ID, length(@p0) + 1) as integer)), 0) from (select ID from Consumption union select ConsumptionID from Retail union select ConsumptionID from RetailChs) ids where ID like @p0 || '%'", pre));
         }
 
         public int Insert(Consumption consumption)

@@ -22,7 +22,7 @@ namespace CalmeVik.GBMMS.BLL
                 {
                     continue;
                 }
-                db.ExecuteSql(TAKE, barCode, row["InStorageDate"], take, retail.ConsumptionID, retail.Discount, row["InPrice"], row["OutPrice"], row["PriceCode"], retail.RetailDate, retail.UnitCode);
+                db.ExecuteSql(TAKE, barCode, row["InStorageDate"], take, retail.ConsumptionID, retail.Discount, row["InPrice"], retail.OutPrice, retail.PriceCode, retail.RetailDate, retail.UnitCode);
                 count -= take;
             }
         }

@@ -10,59 +10,59 @@ namespace CalmeVik.GBMMS.BLL
         private AccessDataBase db = new AccessDataBase();
 
         // The records themselves, with their stock item's names.
-        private const string Records = "select m.*, r.Name, r.ChsCode, r.Standards, r.UnitCode, r.TypeCode from MdcChsMaintenance m left join MdcChsRoom r on r.ID = m.ChsMdcID where ";
+        private const string RECORDS = "select m.*, r.Name, r.ChsCode, r.Standards, r.UnitCode, r.TypeCode from MdcChsMaintenance m left join MdcChsRoom r on r.ID = m.ChsMdcID where ";
 
         // Stock items that have no record (in the range, where one is appended).
-        private const string UnRecorded = "select r.* from MdcChsRoom r where not exists (select 1 from MdcChsMaintenance m where m.ChsMdcID = r.ID";
+        private const string UN_RECORDED = "select r.* from MdcChsRoom r where not exists (select 1 from MdcChsMaintenance m where m.ChsMdcID = r.ID";
 
         public DataTable GetMdcChsMaintenance(string id)
         {
-            return db.GetDataTable(Records + "m.ID = @p0", id);
+            return db.GetDataTable(RECORDS + "m.ID = @p0", id);
         }
 
         public DataTable GetMdcChsMaintenance(DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "m.MaintenanceDate between @p0 and @p1 order by m.ID", startDate, endDate);
+            return db.GetDataTable(RECORDS + "m.MaintenanceDate between @p0 and @p1 order by m.ID", startDate, endDate);
         }
 
         public DataTable GetMdcChsMaintenance(string typeCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "r.TypeCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", typeCode, startDate, endDate);
+            return db.GetDataTable(RECORDS + "r.TypeCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", typeCode, startDate, endDate);
         }
 
         public DataTable GetMdcChsMaintenanceByChsMdcID(string chsMdcID, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "m.ChsMdcID = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsMdcID, startDate, endDate);
+            return db.GetDataTable(RECORDS + "m.ChsMdcID = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsMdcID, startDate, endDate);
         }
 
         public DataTable GetMdcChsMaintenanceByChsCode(string chsCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "r.ChsCode ilike @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsCode + "%", startDate, endDate);
+            return db.GetDataTable(RECORDS + "r.ChsCode ilike @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsCode, startDate, endDate);
         }
 
         public DataTable GetUnMdcChsMaintenance(DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p0 and @p1) order by r.ID", startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p0 and @p1) order by r.ID", startDate, endDate);
         }
 
         public DataTable GetUnMdcChsMaintenance(string typeCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.TypeCode = @p0 order by r.ID", typeCode, startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.TypeCode = @p0 order by r.ID", typeCode, startDate, endDate);
         }
 
         public DataTable GetUnMdcChsMaintenanceByChsMdcID(string chsMdcID)
         {
-            return db.GetDataTable(UnRecorded + ") and r.ID = @p0", chsMdcID);
+            return db.GetDataTable(UN_RECORDED + ") and r.ID = @p0", chsMdcID);
         }
 
         public DataTable GetUnMdcChsMaintenanceByChsMdcID(string chsMdcID, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.ID = @p0", chsMdcID, startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.ID = @p0", chsMdcID, startDate, endDate);
         }
 
         public DataTable GetUnMdcChsMaintenanceByChsCode(string chsCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.ChsCode ilike @p0 order by r.ID", chsCode + "%", startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.ChsCode ilike @p0 order by r.ID", chsCode, startDate, endDate);
         }
 
         public int Insert(MdcChsMaintenance m)

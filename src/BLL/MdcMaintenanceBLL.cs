@@ -10,59 +10,59 @@ namespace CalmeVik.GBMMS.BLL
         private AccessDataBase db = new AccessDataBase();
 
         // The records themselves, with their stock item's names.
-        private const string Records = "select m.*, r.Name, r.ChsCode, r.Standards, r.UnitCode, r.TypeCode from MdcMaintenance m left join MdcRoom r on r.BarCode = m.BarCode where ";
+        private const string RECORDS = "select m.*, r.Name, r.ChsCode, r.Standards, r.UnitCode, r.TypeCode from MdcMaintenance m left join MdcRoom r on r.BarCode = m.BarCode where ";
 
         // Stock items that have no record (in the range, where one is appended).
-        private const string UnRecorded = "select r.* from MdcRoom r where not exists (select 1 from MdcMaintenance m where m.BarCode = r.BarCode";
+        private const string UN_RECORDED = "select r.* from MdcRoom r where not exists (select 1 from MdcMaintenance m where m.BarCode = r.BarCode";
 
         public DataTable GetMdcMaintenance(string id)
         {
-            return db.GetDataTable(Records + "m.ID = @p0", id);
+            return db.GetDataTable(RECORDS + "m.ID = @p0", id);
         }
 
         public DataTable GetMdcMaintenance(DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "m.MaintenanceDate between @p0 and @p1 order by m.ID", startDate, endDate);
+            return db.GetDataTable(RECORDS + "m.MaintenanceDate between @p0 and @p1 order by m.ID", startDate, endDate);
         }
 
         public DataTable GetMdcMaintenance(string typeCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "r.TypeCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", typeCode, startDate, endDate);
+            return db.GetDataTable(RECORDS + "r.TypeCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", typeCode, startDate, endDate);
         }
 
         public DataTable GetMdcMaintenanceByBarCode(string barCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "m.BarCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", barCode, startDate, endDate);
+            return db.GetDataTable(RECORDS + "m.BarCode = @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", barCode, startDate, endDate);
         }
 
         public DataTable GetMdcMaintenanceByChsCode(string chsCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(Records + "r.ChsCode ilike @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsCode + "%", startDate, endDate);
+            return db.GetDataTable(RECORDS + "r.ChsCode ilike @p0 and m.MaintenanceDate between @p1 and @p2 order by m.ID", chsCode, startDate, endDate);
         }
 
         public DataTable GetUnMdcMaintenance(DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p0 and @p1) order by r.BarCode", startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p0 and @p1) order by r.BarCode", startDate, endDate);
         }
 
         public DataTable GetUnMdcMaintenance(string typeCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.TypeCode = @p0 order by r.BarCode", typeCode, startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.TypeCode = @p0 order by r.BarCode", typeCode, startDate, endDate);
         }
 
         public DataTable GetUnMdcMaintenanceByBarCode(string barCode)
         {
-            return db.GetDataTable(UnRecorded + ") and r.BarCode = @p0", barCode);
+            return db.GetDataTable(UN_RECORDED + ") and r.BarCode = @p0", barCode);
         }
 
         public DataTable GetUnMdcMaintenanceByBarCode(string barCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.BarCode = @p0", barCode, startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.BarCode = @p0", barCode, startDate, endDate);
         }
 
         public DataTable GetUnMdcMaintenanceByChsCode(string chsCode, DateTime startDate, DateTime endDate)
         {
-            return db.GetDataTable(UnRecorded + " and m.MaintenanceDate between @p1 and @p2) and r.ChsCode ilike @p0 order by r.BarCode", chsCode + "%", startDate, endDate);
+            return db.GetDataTable(UN_RECORDED + " and m.MaintenanceDate between @p1 and @p2) and r.ChsCode ilike @p0 order by r.BarCode", chsCode, startDate, endDate);
         }
 
         public int Insert(MdcMaintenance m)

@@ -157,12 +157,12 @@ namespace CalmeVik.GBMMS.BLL
         // Items under their minimum stock, with InCount = what fills them up to the maximum.
         public DataTable GetInPlanRoom()
         {
-            return Select("select *, MaxStorage-Count as InCount from (" + ROOM + ") x", "Count<MinStorage", null);
+            return Select("select *, greatest(MaxStorage, MinStorage)-Count as InCount from (" + ROOM + ") x", "Count<MinStorage", null);
         }
 
         public DataTable GetInPlanRoom(string typeCode)
         {
-            return Select("select *, MaxStorage-Count as InCount from (" + ROOM + ") x", "Count<MinStorage and TypeCode=@p0", null, typeCode);
+            return Select("select *, greatest(MaxStorage, MinStorage)-Count as InCount from (" + ROOM + ") x", "Count<MinStorage and TypeCode=@p0", null, typeCode);
         }
 
         public DataTable GetXLittleMdc()

@@ -9,7 +9,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public DataTable GetOutMdcStorage()
         {
-            return db.GetDataTable("select o.*, m.Name, m.Standards, m.UnitCode from OutMdcStorage o left join MdcRoom m on m.BarCode = o.BarCode order by o.BarCode");
+            return db.GetDataTable("select o.*, m.Name, m.Standards, m.UnitCode, b.InPrice, b.InStorageDate, b.PriceCode from OutMdcStorage o left join MdcRoom m on m.BarCode = o.BarCode left join lateral (select * from MdcBatch b where b.BarCode = o.BarCode and b.Count > 0 order by b.InStorageDate limit 1) b on true order by o.BarCode");
         }
 
         public int Insert(string barCode, float outPrice, int sellCount)
