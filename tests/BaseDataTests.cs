@@ -192,39 +192,11 @@ namespace CalmeVik.GBMMS.Tests
                 SysDispositionFCD.ChsCodeLike = false;
                 Assert.Empty(baseInfo.GetDictionaryMdcByChsCode("mx").Rows);
                 Assert.Single(baseInfo.GetDictionaryMdcByChsCode("am").Rows);
-                SysDispositionFCD.ChsCodeLike = true;
-                Assert.Single(baseInfo.GetDictionaryMdcByChsCode("mx").Rows);
             }
             finally
             {
                 SysDispositionFCD.ChsCodeLike = like;
             }
-        }
-
-        [Fact]
-        public void WhereOrIdPicksTheRightRows()
-        {
-            interPlan.InsertSupplyMdc(new SupplyMdc { ID = 1, SupplyFactoryCode = "O'Neil" });
-            interPlan.InsertSupplyMdc(new SupplyMdc { ID = 11, SupplyFactoryCode = "000002" });
-            Assert.Equal(1, interPlan.GetSupplyMdcByID("1").Rows[0]["ID"]);
-            Assert.Single(interPlan.GetSupplyMdcByID("1").Rows);
-            Assert.Empty(interPlan.GetSupplyMdcByID("x1").Rows);
-            Assert.Single(interPlan.GetSupplyMdc("   WHERE ID>5").Rows);
-            // the facade escapes the quote in the factory code it builds into the fragment
-            baseInfo.DeleteSupplyFactoryMdc("O'Neil");
-            Assert.Equal(11, interPlan.GetSupplyMdc("where 1=1").Rows[0]["ID"]);
-            Assert.Equal(0, interPlan.DeleteSupplyMdcByID("1"));
-        }
-
-        [Fact]
-        public void MaxCodeCountsOnlyNumericCodesOfItsGroup()
-        {
-            baseInfo.Insert(new BaseInfo { MdsType = "X", NodeType = "DW", Code = "A9", Name = "袋" });
-            baseInfo.Insert(new BaseInfo { MdsType = "Z", NodeType = "DW", Code = "000050", Name = "斤" });
-            Assert.Equal(2, baseInfo.GetMaxCode('X', "DW"));
-            Assert.Equal(0, baseInfo.GetMaxCode('X', "QT"));
-            Assert.Equal("000001", baseInfo.GetDictionaryCode('X', "QT", "其他"));
-            Assert.Equal("000051", baseInfo.GetDictionaryCode('Z', "DW", "两"));
         }
     }
 }

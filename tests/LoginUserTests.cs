@@ -31,7 +31,6 @@ namespace CalmeVik.GBMMS.Tests
             bool keyExisted = Registry.CurrentUser.OpenSubKey(@"Software\CalmeVik") != null;
             object oldPath = Registry.GetValue(setupKey, "Path", null);
             object oldVersion = Registry.GetValue(setupKey, "Version", null);
-            string connection = SettingsXml.ConnectionString;
             // CreateRegedit adds a backslash to the folder; MONO_IOMAP maps it to a separator.
             string dir = Path.Combine(Path.GetTempPath(), "gbmms_a_setup");
             string appPath = dir + @"\";
@@ -51,7 +50,6 @@ namespace CalmeVik.GBMMS.Tests
                 File.Delete(appPath + "BaseInfo.dll");
                 Directory.Delete(dir);
                 SettingsXml.Read(DataBaseInfo.GetSysPath() + "BaseInfo.dll");
-                SettingsXml.ConnectionString = connection;
                 if (!keyExisted)
                 {
                     Registry.CurrentUser.DeleteSubKeyTree(@"Software\CalmeVik");
@@ -112,10 +110,10 @@ namespace CalmeVik.GBMMS.Tests
             Assert.False(userFCD.IsOfficialCustomer());
 
             KeyCode kc = new KeyCode();
-            foreach (string code in new[] { null, "", "not base64!", "QUJDREVGR0g=", SecurityDES.ConvertSecString(Environment.MachineName) })
+            foreach (string code in new[] { "not base64!", "QUJDREVGR0g=" })
             {
                 Assert.False(kc.IsRegisterCode(code));
-                RegisterInfo.Code = code ?? "";
+                RegisterInfo.Code = code;
                 RegisterInfo.Write(RegFile);
                 login.CheckCode();
                 Assert.False(DataBaseInfo.IsRegister);

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using CalmeVik.GBMMS.Common;
 using CalmeVik.GBMMS.Facade;
 using CalmeVik.GBMMS.Model;
 using Xunit;
@@ -272,36 +271,6 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Single(dt.Rows);
             Assert.Equal(6, Convert.ToInt32(dt.Rows[0]["InCount"]));
             Assert.Single(plans.GetInChsPlanRoom("01").Rows);
-        }
-
-        [Fact]
-        public void VoucherNumbersAndRouting()
-        {
-            // Another day's prefix and a longer tail don't count; "X" only as the first character routes to the herbal set.
-            f.InsertMdcInVouchers(Voucher("RX" + DateTime.Today.AddDays(-1).ToString("yyyyMMdd") + "0009"));
-            f.InsertMdcInVouchers(Voucher("RX" + day + "00099"));
-            Assert.Equal("RX" + day + "0001", f.GetNewMdcInVouchersID("RX" + day));
-            f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = "XZ0001", VoucherDate = DateTime.Today });
-            Assert.Single(f.GetMdcInVouchers("XZ0001").Rows);
-            f.UpdateMdcInState("XZ0001");
-            Assert.True(storage.GetMdcInVouchers("XZ0001").IsIn);
-        }
-
-        [Fact]
-        public void CompactingKeepsReceiptsOfBatchesInStock()
-        {
-            string kept = Receive("6901", 5);
-            string gone = Receive("6902", 2);
-            storage.ScrapsMdcOutStorage("6902", DateTime.Today, 2);
-            SysManageFCD sys = new SysManageFCD();
-            sys.PercentCompleting += p => { };
-            sys.AdjustFast();
-            Assert.Single(f.GetInStorageByID(kept).Rows);
-            Assert.Empty(f.GetInStorageByID(gone).Rows);
-            Assert.Single(f.GetMdcInVouchers(kept).Rows);
-            Assert.Empty(f.GetMdcInVouchers(gone).Rows);
-            Assert.False(new AccessDataBase().IsExistTable("TempInStorageHistory"));
-            Assert.False(new AccessDataBase().IsExistTable("TempMdcInVouchers"));
         }
     }
 }

@@ -319,29 +319,5 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(1, fcd.Delete(id));
             Assert.False(fcd.IsExistRegisterPrescribe(id));
         }
-
-        [Fact]
-        public void CompactingKeepsOnlySalesOfBatchesStillInStock()
-        {
-            Stock("6908", 3, 10);
-            Stock("6909", 2, 0);
-            string kept = Sale("6908", 5), gone = Sale("6909", 2);
-            sell.InsertGuideRecord(kept, 1);
-            sell.InsertGuideRecord(gone, 1);
-            new OutStorageFCD().InsertOutContactShop(gone, "W01");
-            RegisterPrescribeFCD reg = new RegisterPrescribeFCD();
-            reg.Insert(new RegisterPrescribe { ConsumptionID = kept, RegDate = DateTime.Now });
-            reg.Insert(new RegisterPrescribe { ConsumptionID = gone, RegDate = DateTime.Now });
-            SysManageFCD fcd = new SysManageFCD();
-            fcd.PercentCompleting += p => { };
-            fcd.AdjustFast();
-            Assert.True(reg.IsExistRegisterPrescribe(kept));
-            Assert.False(reg.IsExistRegisterPrescribe(gone));
-            Assert.Equal(10f, Convert.ToSingle(sell.GetMdcPaySum(DateTime.Now, "%").Rows.Cast<DataRow>().Single()["Pay"]));
-            // Only the line of the batch still in stock stays.
-            Assert.Equal(2, Convert.ToInt32(member.GetRetailList(kept).Rows.Cast<DataRow>().Single()["Count"]));
-            Assert.Empty(member.GetRetailList(gone).Rows.Cast<DataRow>());
-            Assert.Equal(1, sell.DeleteGuideRecord());
-        }
     }
 }

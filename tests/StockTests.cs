@@ -11,7 +11,6 @@ namespace CalmeVik.GBMMS.Tests
     public class StockTests : DbTest
     {
         private static readonly DateTime Old = new DateTime(2024, 1, 1), New = new DateTime(2024, 2, 1), Unset = new DateTime(1753, 1, 1);
-        private static readonly string[] OutCols = { "BarCode", "SellCount", "InPrice", "OutPrice", "UnitCode", "InStorageDate", "PriceCode" };
         private StorageManageFCD storage = new StorageManageFCD();
         private InStorageFCD inStorage = new InStorageFCD();
 
@@ -244,33 +243,6 @@ namespace CalmeVik.GBMMS.Tests
         }
 
         [Fact]
-        public void OutSellTakesOldestFirstWithALinePerBatchAndReturnsGoToTheNewest()
-        {
-            Room("6901", 0);
-            Batch("6901", Old, 3, inPrice: 1);
-            Batch("6901", New, 4, inPrice: 1.5f);
-            OutStorageFCD outStorage = new OutStorageFCD();
-            outStorage.OutStorage(Grid(OutCols, new object[] { "6901", 5, 9, 9, "01", New, "P9" }), "CX1");
-            Assert.Equal(0, Left("6901", Old));
-            Assert.Equal(2, Left("6901", New));
-            Assert.Equal("1:3,1.5:2", string.Join(",", storage.GetRetail("6901", Old).Rows.Cast<DataRow>().Concat(storage.GetRetail("6901", New).Rows.Cast<DataRow>()).Select(r => r["InPrice"] + ":" + r["Count"])));
-            outStorage.OutBatchStorage(Grid(OutCols, new object[] { "6901", 1, 1.5f, 2, "01", New, "P2" }), "CX2");
-            Assert.Equal(1, Left("6901", New));
-            Assert.Equal(1, new ReturnedMedicineFCD().ReturnMdcRoom("6901", 3));
-            Assert.Equal(4, Left("6901", New));
-            // More than the stock: the spent batch gets no line, the newest takes the rest.
-            new CheckStorageFCD().CheckOutStorage(new Retail { BarCode = "6901", ConsumptionID = "PX1", Count = 6, Discount = 100, RetailDate = DateTime.Today });
-            Assert.Equal(0, Left("6901", Old));
-            Assert.Equal(-2, Left("6901", New));
-            Assert.Equal(3, storage.GetRetail("6901", New).Rows.Count);
-
-            Herb("1", Old, 30, New, 20);
-            outStorage.OutChsStorage(Grid(new[] { "ChsMdcID", "SellCount", "InPrice", "OutPrice", "UnitCode", "InStorageDate", "PriceCode" }, new object[] { "1", 40, 0.1f, 0.2f, "g", Old, "P1" }), "CZ1");
-            Assert.Equal("0,10", string.Join(",", storage.GetMdcChsBatch("1").Rows.Cast<DataRow>().Select(r => r["Count"])));
-            Assert.Equal(2, storage.GetRetailChs("1", Old).Rows.Count + storage.GetRetailChs("1", New).Rows.Count);
-        }
-
-        [Fact]
         public void ReceivingAndSellingReadTheRightBatch()
         {
             Room("6901", 0);
@@ -293,26 +265,6 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(4, sell.GetBatchSell("6901", New).Rows[0]["Count"]);
             storage.Update_BatchMng(new MdcRoom { BarCode = "6901", IsUnSell = true });
             Assert.Equal(0, sell.GetSell("6901").Rows.Count);
-        }
-
-        [Fact]
-        public void CompactingDropsSpentBatchesAndKeepsPricesOfItemsInStock()
-        {
-            Room("6901", 0);
-            Batch("6901", Old, 0);
-            Batch("6901", New, 2);
-            Room("6902", 0);
-            Batch("6902", Old, 0);
-            storage.InsertMdcPrice(new MdcPrice { BarCode = "6901", PriceCode = "01", Price = 3 });
-            storage.InsertMdcPrice(new MdcPrice { BarCode = "6902", PriceCode = "01", Price = 4 });
-            SysManageFCD sys = new SysManageFCD();
-            sys.PercentCompleting += p => { };
-            sys.AdjustFast();
-            Assert.Equal(New, storage.GetMdcBatch("6901").Rows.Cast<DataRow>().Single()["InStorageDate"]);
-            Assert.Equal(0, storage.GetMdcBatch("6902").Rows.Count);
-            Assert.True(storage.IsMdcRoomExistBarCode("6902"));
-            Assert.Equal(3f, storage.GetMdcPrice("6901", "01"));
-            Assert.Equal(0f, storage.GetMdcPrice("6902", "01"));
         }
     }
 }

@@ -102,7 +102,8 @@ namespace CalmeVik.GBMMS.Tests
             Drug("6901", "AMXL", "01", 5, 10);
             Drug("6902", "BLG", "01", 0);
             Herb("88", "GC", "01", 100);
-            receive.InsertMdcInVouchers(new MdcInVouchers { ID = "RX0", VoucherDate = Old, InWorker = "Admin" });
+            foreach (string voucher in new[] { "RX0", "RX1" })
+                receive.InsertMdcInVouchers(new MdcInVouchers { ID = voucher, VoucherDate = Old, InWorker = "Admin" });
             string[] ids = { Sale("6901", 5), Sale("6901", 2), HerbSale("88", 30) };
             repair.Insert(new MdcMaintenance { ID = repair.GetNewMaintenanceID(), BarCode = "6901", MaintenanceDate = DateTime.Today, Content = "checked seal" });
             repair.Insert(new MdcMaintenance { ID = repair.GetNewMaintenanceID(), BarCode = "6902", MaintenanceDate = DateTime.Today, Content = "dried" });
@@ -258,6 +259,11 @@ namespace CalmeVik.GBMMS.Tests
         public void J45_AdjustFastKeepsRowsOfBatchesInStockAndDropsTempTables()
         {
             string[] ids = Business();
+            storage.InsertMdcPrice(new MdcPrice { BarCode = "6901", PriceCode = "01", Price = 3 });
+            storage.InsertMdcPrice(new MdcPrice { BarCode = "6902", PriceCode = "01", Price = 4 });
+            RegisterPrescribeFCD prescribe = new RegisterPrescribeFCD();
+            foreach (string id in ids)
+                prescribe.Insert(new RegisterPrescribe { ConsumptionID = id, RegDate = DateTime.Now });
             // A second run finds nothing more to drop.
             foreach (Action adjust in new Action[] { sys.AdjustData, sys.AdjustFast })
             {
@@ -267,10 +273,17 @@ namespace CalmeVik.GBMMS.Tests
                 Assert.Empty(storage.GetRetail("6901", Old).Rows);
                 Assert.Equal(new[] { ids[1], ids[2] }, Sql("select ID from Consumption"));
                 Assert.Equal(new[] { ids[1], ids[2] }, Sql("select ConsumptionID from ConsumptionPay"));
+                Assert.Equal(new[] { ids[1], ids[2] }, Sql("select ConsumptionID from RegisterPrescribe"));
+                Assert.Equal(new[] { ids[1] }, Sql("select ConsumptionID from GuideRecord"));
+                Assert.Equal(new[] { "RX1" }, Sql("select ID from MdcInVouchers"));
                 Assert.Equal(1, Rows("InStorageHistory"));
                 Assert.Equal(1, Rows("RetailChs"));
                 Assert.Equal(new[] { "6901" }, Column(repair.GetMdcMaintenance(From, To), "BarCode"));
                 Assert.Equal(8, Convert.ToInt32(storage.GetMdcBatch("6901").Rows.Cast<DataRow>().Single()["Count"]));
+                Assert.Empty(storage.GetMdcBatch("6902").Rows);
+                Assert.True(storage.IsMdcRoomExistBarCode("6902"));
+                Assert.Equal(3f, storage.GetMdcPrice("6901", "01"));
+                Assert.Equal(0f, storage.GetMdcPrice("6902", "01"));
                 Assert.Empty(Sql("select tablename from pg_tables where schemaname = 'public' and tablename like 'temp%'"));
             }
         }

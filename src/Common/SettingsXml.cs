@@ -31,7 +31,6 @@ namespace CalmeVik.GBMMS.Common
         public static string ConnectionString
         {
             get { return Element("ConnectionString").InnerText; }
-            set { Element("ConnectionString").InnerText = value; }
         }
 
         private static XmlElement Element(string name)
