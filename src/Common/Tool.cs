@@ -52,11 +52,13 @@ namespace CalmeVik.GBMMS.Common
             {
                 byte[] bytes = gb2312.GetBytes(c.ToString());
                 int n = bytes.Length == 2 ? bytes[0] * 256 + bytes[1] : 0;
-                int i = Array.FindLastIndex(STARTS, start => start <= n);
                 if (bytes.Length == 2 && bytes[0] >= 0xD8 && bytes[0] <= 0xF7 && bytes[1] >= 0xA1)
+                {
                     code.Append(LEVEL_TWO_INITIALS[(bytes[0] - 0xD8) * 94 + bytes[1] - 0xA1]);
-                else
-                    code.Append(i >= 0 && n <= 55289 ? INITIALS[i] : char.ToUpperInvariant(c));
+                    continue;
+                }
+                int i = Array.FindLastIndex(STARTS, start => start <= n);
+                code.Append(i >= 0 && n <= 55289 ? INITIALS[i] : char.ToUpperInvariant(c));
             }
             return code.ToString();
         }
