@@ -1,3 +1,4 @@
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using CalmeVik.GBMMS.Common;
@@ -23,7 +24,10 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(3, baseInfo.GetMaxCode('X', "DW"));
             Assert.Equal("Z", baseInfo.GetBaseInfos('X', "DW").Rows[2]["ChsCode"]);
             baseInfo.GetDictionaryCode('Z', "CD", "甘肃岷县茯苓");
-            Assert.Equal("GSMXFL", baseInfo.GetBaseInfos('Z', "CD").Rows[0]["ChsCode"]);
+            baseInfo.GetDictionaryCode('Z', "CD", "川芎");
+            // A character outside GB2312 keeps itself.
+            baseInfo.GetDictionaryCode('Z', "CD", "中藥");
+            Assert.Equal(new[] { "GSMXFL", "CX", "Z藥" }, baseInfo.GetBaseInfos('Z', "CD").Rows.Cast<DataRow>().Select(r => r["ChsCode"].ToString()).ToArray());
 
             BaseInfo entry = new BaseInfo { MdsType = "X", NodeType = "DW", Code = code, Name = "板", ChsCode = "B" };
             Assert.Equal(1, baseInfo.Update(entry));

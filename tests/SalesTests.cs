@@ -288,9 +288,13 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(1, fcd.Delete("6905"));
             Assert.Equal(1, fcd.Delete());
             Assert.Empty(fcd.GetOutMdcStorage().Rows.Cast<DataRow>());
+            ChsStock("91", 100);
             Assert.Equal(1, fcd.InsertChs("91", 0.2f, 30));
             Assert.Equal(1, fcd.UpdateChs("91", 0.3f, 40));
-            Assert.Equal(40, Convert.ToInt32(fcd.GetOutMdcChsStorage().Rows[0]["SellCount"]));
+            staged = new DataGridView { AllowUserToAddRows = false, BindingContext = new BindingContext(), DataSource = fcd.GetOutMdcChsStorage() };
+            fcd.OutChsStorage(staged, fcd.GetNewMdcChsConsumptionID("0003"));
+            Assert.Equal(60, ChsLeft("91"));
+            Assert.Equal(0.3f, Convert.ToSingle(storage.GetOutRetailChs("91", Old).Rows[0]["OutPrice"]));
             Assert.Equal(1, fcd.DeleteChs("91"));
             fcd.InsertChs("92", 0.2f, 30);
             Assert.Equal(1, fcd.DeleteChs());

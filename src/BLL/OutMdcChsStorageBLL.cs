@@ -9,7 +9,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public DataTable GetOutMdcChsStorage()
         {
-            return db.GetDataTable("select o.*, m.Name, m.Standards, m.UnitCode, b.InPrice, b.InStorageDate, b.PriceCode from OutMdcChsStorage o left join MdcChsRoom m on m.ID = o.ID left join lateral (select * from MdcChsBatch b where b.ID = o.ID and b.Count > 0 order by b.InStorageDate limit 1) b on true order by o.ID");
+            return db.GetDataTable("select o.*, o.ID as ChsMdcID, m.Name, m.Standards, m.UnitCode, b.InPrice, b.InStorageDate, b.PriceCode from OutMdcChsStorage o left join MdcChsRoom m on m.ID = o.ID left join lateral (select * from MdcChsBatch b where b.ID = o.ID and b.Count > 0 order by b.InStorageDate limit 1) b on true order by o.ID");
         }
 
         public int Insert(string id, float outPrice, int sellCount)
