@@ -51,14 +51,15 @@ namespace CalmeVik.GBMMS.Common
             foreach (char c in name)
             {
                 byte[] bytes = gb2312.GetBytes(c.ToString());
-                int n = bytes.Length == 2 ? bytes[0] * 256 + bytes[1] : 0;
-                if (bytes.Length == 2 && bytes[0] >= 0xD8 && bytes[0] <= 0xF7 && bytes[1] >= 0xA1)
+                // The encoding is code page 936: only a trail byte of 0xA1 or above is a GB2312 character.
+                int n = bytes.Length == 2 && bytes[1] >= 0xA1 ? bytes[0] * 256 + bytes[1] : 0;
+                if (bytes[0] >= 0xD8 && bytes[0] <= 0xF7 && n > 0)
                 {
                     code.Append(LEVEL_TWO_INITIALS[(bytes[0] - 0xD8) * 94 + bytes[1] - 0xA1]);
                     continue;
                 }
                 int i = Array.FindLastIndex(STARTS, start => start <= n);
-                code.Append(i >= 0 && n <= 55289 && bytes[1] >= 0xA1 ? INITIALS[i] : char.ToUpperInvariant(c));
+                code.Append(i >= 0 && n <= 55289 ? INITIALS[i] : char.ToUpperInvariant(c));
             }
             return code.ToString();
         }
