@@ -18,7 +18,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <summary>
         /// Static, so handlers stay attached across all callers until removed.
         /// </summary>
-        public static event CompleteHandler Completeing;
+        public static event CompleteHandler Completeing = delegate { };
 
         public static void AutoMemberReturnMoney()
         {
@@ -33,7 +33,6 @@ namespace CalmeVik.GBMMS.Facade
                 // never reported. The loop body never runs when there are no rows, so dtCount is
                 // never zero here.
                 int present = index * 100 / dtCount;
-                // Called without a null check, so a handler must be attached before this runs.
                 Completeing(present);
                 //个人卡充值
                 float up = int.Parse((dr["Fraction"].ToString()))/SysDispositionFCD.ReturnBase;

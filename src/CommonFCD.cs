@@ -292,9 +292,9 @@ namespace CalmeVik.GBMMS.Facade
                 iNo = Convert.ToInt32(maxBarCode.Substring(5, length - 5));
                 iNo += 1;
 
-                // Rolls over to the next letter once the counter reaches 10 digits; the "00000"
-                // format only sets a minimum of 5 digits.
-                if (iNo.ToString().Length == length)
+                // Rolls over to the next letter once the counter outgrows its 5 digits, so the code
+                // keeps the length that GetMaxSysBarCode looks for.
+                if (iNo.ToString().Length > length - 5)
                 {
                     iNo = 1;
                     char c = Convert.ToChar(letter);

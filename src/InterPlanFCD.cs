@@ -363,15 +363,12 @@ namespace CalmeVik.GBMMS.Facade
                 interPlan.LicenseTitle = "";
             else
                 interPlan.LicenseTitle = dataRow.Cells["LicenseTitle"].Value.ToString();
-            // A null Name writes "" back into the grid cell, and interPlan.Name is then left at
-            // its default, not set to "".
             if (dataRow.Cells["Name"].Value == null)
-                dataRow.Cells["Name"].Value = "";
+                interPlan.Name = "";
             else
                 interPlan.Name = dataRow.Cells["Name"].Value.ToString();
-            // Unlike the other cells, a null InPrice is not checked and throws here. An empty
-            // string gives price 0, and any other text goes to float.Parse.
-            if (dataRow.Cells["InPrice"].Value.ToString() == "")
+            // A null or empty InPrice gives price 0, and any other text goes to float.Parse.
+            if (dataRow.Cells["InPrice"].Value == null || dataRow.Cells["InPrice"].Value.ToString() == "")
                 interPlan.Price = 0f;
             else
                 interPlan.Price = float.Parse(dataRow.Cells["InPrice"].Value.ToString());
@@ -421,13 +418,12 @@ namespace CalmeVik.GBMMS.Facade
             if (dataRow.Cells["InCount"].Value != null)
                 interPlan.Count = int.Parse(dataRow.Cells["InCount"].Value.ToString());
             interPlan.InDate = System.DateTime.Now.Date;
-            // A null Name likewise fills the grid cell with "" and leaves interPlan.Name unset.
             if (dataRow.Cells["Name"].Value == null)
-                dataRow.Cells["Name"].Value = "";
+                interPlan.Name = "";
             else
                 interPlan.Name = dataRow.Cells["Name"].Value.ToString();
-            // InPrice again must not be null; only an empty string turns into 0.
-            if (dataRow.Cells["InPrice"].Value.ToString() == "")
+            // A null or empty InPrice again gives 0.
+            if (dataRow.Cells["InPrice"].Value == null || dataRow.Cells["InPrice"].Value.ToString() == "")
                 interPlan.Price = 0f;
             else
                 interPlan.Price = float.Parse(dataRow.Cells["InPrice"].Value.ToString());

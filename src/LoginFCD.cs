@@ -169,25 +169,29 @@ namespace CalmeVik.GBMMS.Facade
             Microsoft.Win32.RegistryKey calmevikKey = SoftWare.OpenSubKey("CalmeVik", true);
             if (calmevikKey == null)
             {
-                SoftWare.CreateSubKey("CalmeVik");
+                SoftWare.CreateSubKey("CalmeVik").Close();
                 calmevikKey = SoftWare.OpenSubKey("CalmeVik", true);
             }
             Microsoft.Win32.RegistryKey msKey = calmevikKey.OpenSubKey("GBMMS", true);
             if (msKey == null)
             {
-                calmevikKey.CreateSubKey("GBMMS");
+                calmevikKey.CreateSubKey("GBMMS").Close();
                 msKey = calmevikKey.OpenSubKey("GBMMS", true);
             }
             Microsoft.Win32.RegistryKey stKey = msKey.OpenSubKey("Setup", true);
             if (stKey == null)
             {
-                msKey.CreateSubKey("Setup");
+                msKey.CreateSubKey("Setup").Close();
                 stKey = msKey.OpenSubKey("Setup", true);
             }
             stKey.SetValue("Path", appPath);
 
             stKey.SetValue("Version", Common.DataBaseInfo.Version);
 
+            stKey.Close();
+            msKey.Close();
+            calmevikKey.Close();
+            SoftWare.Close();
             rkKey.Close();
 
             WritePath(appPath);

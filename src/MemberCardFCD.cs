@@ -91,8 +91,9 @@ namespace CalmeVik.GBMMS.Facade
         /// <param name="name"></param>
         /// <returns></returns>
         public DataTable GetMemberCardByName(string name) {
-            // Only a leading % is added, so the name matches when it ends the stored name, for
-            // example "Li" matching "Wang Li"; this is not controlled by the fuzzy pinyin setting.
+            // A leading % is added and the look-up adds a trailing one, so the text matches
+            // anywhere in the stored name, for example "Wang" or "Li" matching "Wang Li"; this is
+            // not controlled by the fuzzy pinyin setting.
             name = "%" + name;
             return memberCardBLL.GetMemberCardByName(name);
         }

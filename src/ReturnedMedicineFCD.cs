@@ -71,7 +71,7 @@ namespace CalmeVik.GBMMS.Facade
             {
                 float fractionBase = 0;
                 //获取积分基数
-                if (curRow.Cells["FractionBase"].Value != null)
+                if (curRow.Cells["FractionBase"].Value != null && curRow.Cells["FractionBase"].Value.ToString() != "")
                 {
                 fractionBase=float.Parse(curRow.Cells["FractionBase"].Value.ToString());
                 }

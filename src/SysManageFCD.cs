@@ -16,10 +16,9 @@ namespace CalmeVik.GBMMS.Facade
         public delegate void PercentCompleteEventHandler(int Percent);             //完成百分比事件
 
         /// <summary>
-        /// Every method below raises this event without a null check, so a handler must be attached
-        /// before calling any of them.
+        /// Raised by every method below; it starts with an empty handler, so none need be attached.
         /// </summary>
-        public event PercentCompleteEventHandler PercentCompleting;                //设置事件
+        public event PercentCompleteEventHandler PercentCompleting = delegate { }; //设置事件
 
         private BaseInfoBLL baseInfoBLL = new BaseInfoBLL();
         private ConsumptionBLL consumptionBLL = new ConsumptionBLL();
@@ -141,39 +140,48 @@ namespace CalmeVik.GBMMS.Facade
             #region 快速调整
             PercentCompleting(1);
             //删除临时表数据
+            // A Temp table left by a run that stopped part way holds the only copy of its kept
+            // rows, so what its live table lacks is put back before the table is dropped.
             if (sqlDatabase.IsExistTable("TempConsumption"))
             {
+                consumptionBLL.RestoreCurBatch();
                 consumptionBLL.DropCurBatch();
             }
             if (sqlDatabase.IsExistTable("TempGuideRecord"))
             {
+                consumptionBLL.RestoreCurBatchGuideRecord();
                 consumptionBLL.DropCurBatchGuideRecord();
             }
             PercentCompleting(2);
             if (sqlDatabase.IsExistTable("TempConsumptionPay"))
             {
+                consumptionPayBLL.RestoreCurBatch();
                 consumptionPayBLL.DropCurBatch();
             }
             PercentCompleting(3);
             if (sqlDatabase.IsExistTable("TempReturnedMedicine"))
             {
+                returnedMedicineBLL.RestoreCurBatch();
                 returnedMedicineBLL.DropCurBatch();
             }
             PercentCompleting(4);
             if (sqlDatabase.IsExistTable("TempOutContactShop"))
             {
+                outContactShopBLL.RestoreCurBatch();
                 outContactShopBLL.DropCurBatch();
             }
 
             PercentCompleting(5);
             if (sqlDatabase.IsExistTable("TempInStorageHistory"))
             {
+                inStorageHistoryBLL.RestoreCurBatch();
                 inStorageHistoryBLL.DropCurBatch();
             }
             inStorageHistoryBLL.BackUpCurBatch();
             PercentCompleting(7);
             if (sqlDatabase.IsExistTable("TempInChsStorageHistory"))
             {
+                inChsStorageHistoryBLL.RestoreCurBatch();
                 inChsStorageHistoryBLL.DropCurBatch();
             }
             PercentCompleting(8);
@@ -181,6 +189,7 @@ namespace CalmeVik.GBMMS.Facade
             PercentCompleting(10);
             if (sqlDatabase.IsExistTable("TempRetailChs"))
             {
+                retailChsBLL.RestoreCurBatch();
                 retailChsBLL.DropCurBatch();
             }
 
@@ -190,6 +199,7 @@ namespace CalmeVik.GBMMS.Facade
             PercentCompleting(13);
             if (sqlDatabase.IsExistTable("TempRetail"))
             {
+                retailBLL.RestoreCurBatch();
                 retailBLL.DropCurBatch();
             }
 
@@ -198,37 +208,44 @@ namespace CalmeVik.GBMMS.Facade
             PercentCompleting(15);
             if (sqlDatabase.IsExistTable("TempMdcPrice"))
             {
+                mdcPriceBLL.RestoreCurBatch();
                 mdcPriceBLL.DropCurBatch();
             }
             mdcPriceBLL.BackUpCurBatch();
             PercentCompleting(16);
             if (sqlDatabase.IsExistTable("TempMdcChsPrice"))
             {
+                mdcChsPriceBLL.RestoreCurBatch();
                 mdcChsPriceBLL.DropCurBatch();
             }
             mdcChsPriceBLL.BackUpCurBatch();
             PercentCompleting(17);
             if (sqlDatabase.IsExistTable("TempMdcInVouchers"))
             {
+                mdcInVouchersBLL.RestoreCurBatch();
                 mdcInVouchersBLL.DropCurBatch();
             }
             mdcInVouchersBLL.BackUpCurBatch();
             PercentCompleting(18);
             if (sqlDatabase.IsExistTable("TempMdcChsInVouchers"))
             {
+                mdcChsInVouchersBLL.RestoreCurBatch();
                 mdcChsInVouchersBLL.DropCurBatch();
             }
             mdcChsInVouchersBLL.BackUpCurBatch();
             if (sqlDatabase.IsExistTable("TempRegisterPrescribe"))
             {
+                registerPrescribeBLL.RestoreCurBatch();
                 registerPrescribeBLL.DropCurBatch();
             }
             if (sqlDatabase.IsExistTable("TempMdcMaintenance"))
             {
+                mdcMaintenanceBLL.RestoreCurBatch();
                 mdcMaintenanceBLL.DropCurBatch();
             }
             if (sqlDatabase.IsExistTable("TempMdcChsMaintenance"))
             {
+                mdcChsMaintenanceBLL.RestoreCurBatch();
                 mdcChsMaintenanceBLL.DropCurBatch();
             }
 

@@ -195,6 +195,8 @@ namespace CalmeVik.GBMMS.Tests
             f.InsertInStorage(new InStorage { InStorageID = "RX1", BarCode = "SYS_A00007", Name = "自编" });
             storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A00003", Name = "自编" });
             Assert.Equal("SYS_A00008", CommonFCD.GetNewSysBarCode());
+            storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A99999", Name = "自编" });
+            Assert.Equal("SYS_B00001", CommonFCD.GetNewSysBarCode());
             Assert.True(CommonFCD.IsSysExistBarCode("SYS_A00007"));
             Assert.True(CommonFCD.IsSysExistBarCode("SYS_A00003"));
             Assert.False(CommonFCD.IsSysExistBarCode("SYS_A00008"));
@@ -208,8 +210,11 @@ namespace CalmeVik.GBMMS.Tests
         [Fact]
         public void J20_PurchasePlans()
         {
-            InterPlan plan = plans.ToInterPlan(Row("BarCode", "6901", "ChsCode", "AMXL", "InCount", "10", "LicenseTitle", null, "Name", "阿莫西林", "InPrice", "2.5",
-                "ProductionFactoryCode", "000001", "Standards", "0.25g*24", "SupplyFactoryCode", null, "TypeCode", "01", "UnitCode", "000001", "DrugFormCode", "000001"));
+            DataGridViewRow planRow = Row("BarCode", "6901", "ChsCode", "AMXL", "InCount", "10", "LicenseTitle", null, "Name", "阿莫西林", "InPrice", "2.5",
+                "ProductionFactoryCode", "000001", "Standards", "0.25g*24", "SupplyFactoryCode", null, "TypeCode", "01", "UnitCode", "000001", "DrugFormCode", "000001");
+            InterPlan plan = plans.ToInterPlan(planRow);
+            planRow.Cells["InPrice"].Value = null;
+            Assert.Equal(0f, plans.ToInterPlan(planRow).Price);
             Assert.Equal(1, plans.InsertInterPlan(plan));
             Assert.True(plans.IsInterPlanExistName("6901", "阿莫西林"));
             Assert.Single(plans.GetInterPlanBySFNull().Rows);
@@ -229,7 +234,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(DateTime.Today, s.InDate);
             Assert.Equal(1, plans.DeleteInterPlan("6901", "阿莫西林"));
 
-            InterChsPlan chs = plans.ToInterChsPlan(Row("ID", "41", "ChsCode", "DG", "InCount", "3", "Name", "当归", "InPrice", "", "ProductionAreaCode", "甘肃",
+            InterChsPlan chs = plans.ToInterChsPlan(Row("ID", "41", "ChsCode", "DG", "InCount", "3", "Name", "当归", "InPrice", null, "ProductionAreaCode", "甘肃",
                 "Standards", "片", "SupplyFactoryCode", "000002", "TypeCode", "01", "UnitCode", "000001"));
             Assert.Equal(1, plans.InsertInterChsPlan(chs));
             Assert.True(plans.IsInterChsPlanExistName("41", "当归"));

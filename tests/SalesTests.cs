@@ -159,6 +159,8 @@ namespace CalmeVik.GBMMS.Tests
             DataGridViewRow row = Grid(cols, new object[] { line["BarCode"], id, 2, 100, line["InPrice"], line["OutPrice"], line["PayWayCode"], line["RetailDate"], line["RetailWorker"], line["UnitCode"], line["IsFraction"], line["FractionBase"], null, null, null }).Rows[0];
             fcd.ComputeRow(row);
             Assert.Equal(4f, Convert.ToSingle(row.Cells["SUM"].Value));
+            row.Cells["FractionBase"].Value = DBNull.Value;
+            fcd.ComputeRow(row);
             fcd.SaveReturnedMedicine(row, "过敏");
             fcd.ReturnMdcRoom("6903", 2);
             Assert.Equal(1, fcd.UpdateRetail("6903", id, 2));
@@ -185,7 +187,8 @@ namespace CalmeVik.GBMMS.Tests
             Assert.False(member.IsMemberCardExistId("005"));
             Assert.Single(member.GetMemberCard().Rows.Cast<DataRow>());
             Assert.Single(member.GetMemberCardByName("Li").Rows.Cast<DataRow>());
-            Assert.Empty(member.GetMemberCardByName("Wang").Rows.Cast<DataRow>());
+            Assert.Single(member.GetMemberCardByName("Wang").Rows.Cast<DataRow>());
+            Assert.Empty(member.GetMemberCardByName("Zhao").Rows.Cast<DataRow>());
             DataTable states = member.GetMemberCardsStateInfo();
             Assert.True(states.Rows.Count > 1);
             string lost = states.Rows[1]["Code"].ToString();
@@ -215,8 +218,6 @@ namespace CalmeVik.GBMMS.Tests
             Card("006", "110106", 10, 250);
             Card("007", "110107", 10, 99);
             int oldBase = SysDispositionFCD.ReturnBase;
-            AutoTimer.CompleteHandler handler = p => { };
-            AutoTimer.Completeing += handler;
             try
             {
                 SysDispositionFCD.ReturnBase = 0;
@@ -228,7 +229,6 @@ namespace CalmeVik.GBMMS.Tests
             finally
             {
                 SysDispositionFCD.ReturnBase = oldBase;
-                AutoTimer.Completeing -= handler;
             }
             DataRow card = member.GetMemberCardByID("006").Rows[0];
             Assert.Equal(12f, Convert.ToSingle(card["Cash"]));

@@ -286,6 +286,10 @@ namespace CalmeVik.GBMMS.Tests
                 Assert.Equal(0f, storage.GetMdcPrice("6902", "01"));
                 Assert.Empty(Sql("select tablename from pg_tables where schemaname = 'public' and tablename like 'temp%'"));
             }
+            // A run that stopped after emptying Retail left TempRetail, the only copy of its kept rows.
+            new AccessDataBase().ExecuteSql("create table TempRetail as select * from Retail; delete from Retail");
+            new SysManageFCD().AdjustData();
+            Assert.Equal(new[] { ids[1] }, Column(storage.GetRetail("6901", New), "ConsumptionID"));
         }
 
         [Fact]

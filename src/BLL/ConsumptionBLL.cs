@@ -59,12 +59,12 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into Consumption select * from TempConsumption");
+            return db.ExecuteSql("insert into Consumption select * from TempConsumption except all select * from Consumption");
         }
 
         public int RestoreCurBatchGuideRecord()
         {
-            return db.ExecuteSql("insert into GuideRecord select * from TempGuideRecord");
+            return db.ExecuteSql("insert into GuideRecord select * from TempGuideRecord except all select * from GuideRecord");
         }
 
         public int DropCurBatch()

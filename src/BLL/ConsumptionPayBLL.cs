@@ -45,7 +45,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into ConsumptionPay select * from TempConsumptionPay");
+            return db.ExecuteSql("insert into ConsumptionPay select * from TempConsumptionPay except all select * from ConsumptionPay");
         }
 
         public int DropCurBatch()

@@ -87,7 +87,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into InChsStorageHistory select * from TempInChsStorageHistory");
+            return db.ExecuteSql("insert into InChsStorageHistory select * from TempInChsStorageHistory except all select * from InChsStorageHistory");
         }
 
         public int DropCurBatch()

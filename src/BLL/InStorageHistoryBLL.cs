@@ -99,7 +99,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into InStorageHistory select * from TempInStorageHistory");
+            return db.ExecuteSql("insert into InStorageHistory select * from TempInStorageHistory except all select * from InStorageHistory");
         }
 
         public int DropCurBatch()

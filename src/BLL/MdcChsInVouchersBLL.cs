@@ -85,7 +85,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcChsInVouchers select * from TempMdcChsInVouchers");
+            return db.ExecuteSql("insert into MdcChsInVouchers select * from TempMdcChsInVouchers except all select * from MdcChsInVouchers");
         }
 
         public int DropCurBatch()

@@ -95,7 +95,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcChsMaintenance select * from TempMdcChsMaintenance");
+            return db.ExecuteSql("insert into MdcChsMaintenance select * from TempMdcChsMaintenance except all select * from MdcChsMaintenance");
         }
 
         public int DropCurBatch()

@@ -46,7 +46,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcChsPrice select * from TempMdcChsPrice");
+            return db.ExecuteSql("insert into MdcChsPrice select * from TempMdcChsPrice except all select * from MdcChsPrice");
         }
 
         public int DropCurBatch()

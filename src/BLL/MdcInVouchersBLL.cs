@@ -85,7 +85,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcInVouchers select * from TempMdcInVouchers");
+            return db.ExecuteSql("insert into MdcInVouchers select * from TempMdcInVouchers except all select * from MdcInVouchers");
         }
 
         public int DropCurBatch()

@@ -95,7 +95,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcMaintenance select * from TempMdcMaintenance");
+            return db.ExecuteSql("insert into MdcMaintenance select * from TempMdcMaintenance except all select * from MdcMaintenance");
         }
 
         public int DropCurBatch()

@@ -46,7 +46,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into MdcPrice select * from TempMdcPrice");
+            return db.ExecuteSql("insert into MdcPrice select * from TempMdcPrice except all select * from MdcPrice");
         }
 
         public int DropCurBatch()

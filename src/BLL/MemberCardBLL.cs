@@ -43,7 +43,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public DataTable GetMemberCardByName(string name)
         {
-            return db.GetDataTable(CARD + "where m.Name like @p0 order by m.ID", name);
+            return db.GetDataTable(CARD + "where m.Name like @p0 || '%' order by m.ID", name);
         }
 
         public bool IsExistIdentity(string identity)

@@ -24,7 +24,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into OutContactShop select * from TempOutContactShop");
+            return db.ExecuteSql("insert into OutContactShop select * from TempOutContactShop except all select * from OutContactShop");
         }
 
         public int DropCurBatch()

@@ -57,7 +57,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into RegisterPrescribe select * from TempRegisterPrescribe");
+            return db.ExecuteSql("insert into RegisterPrescribe select * from TempRegisterPrescribe except all select * from RegisterPrescribe");
         }
 
         public int DropCurBatch()

@@ -78,7 +78,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into Retail select * from TempRetail");
+            return db.ExecuteSql("insert into Retail select * from TempRetail except all select * from Retail");
         }
 
         public int DropCurBatch()

@@ -68,7 +68,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into RetailChs select * from TempRetailChs");
+            return db.ExecuteSql("insert into RetailChs select * from TempRetailChs except all select * from RetailChs");
         }
 
         public int DropCurBatch()

@@ -27,7 +27,7 @@ namespace CalmeVik.GBMMS.BLL
 
         public int RestoreCurBatch()
         {
-            return db.ExecuteSql("insert into ReturnedMedicine select * from TempReturnedMedicine");
+            return db.ExecuteSql("insert into ReturnedMedicine select * from TempReturnedMedicine except all select * from ReturnedMedicine");
         }
 
         public int DropCurBatch()
