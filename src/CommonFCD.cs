@@ -23,7 +23,6 @@ namespace CalmeVik.GBMMS.Facade
         public static float GetFraction(DataGridView dataGrid)
         {
             float fraction = 0.00f;
-            float result;
 
             foreach (DataGridViewRow row in dataGrid.Rows)
             {
@@ -31,8 +30,7 @@ namespace CalmeVik.GBMMS.Facade
                 {
                     // float.Parse uses the current culture, so a cell text that is not a number
                     // throws a FormatException.
-                    result = float.Parse(row.Cells["Fraction"].Value.ToString());
-                    fraction += result;
+                    fraction += float.Parse(row.Cells["Fraction"].Value.ToString());
                 }
             }
 
@@ -47,14 +45,12 @@ namespace CalmeVik.GBMMS.Facade
         public static float GetSum(DataGridView dataGrid)
         {
             float sum = 0.00f;
-            float result;
 
             foreach (DataGridViewRow row in dataGrid.Rows)
             {
                 if (row.Cells["SUM"].Value != null)
                 {
-                    result = float.Parse(row.Cells["SUM"].Value.ToString());
-                    sum += result;
+                    sum += float.Parse(row.Cells["SUM"].Value.ToString());
                 }
             }
 
@@ -68,14 +64,12 @@ namespace CalmeVik.GBMMS.Facade
         public static float GetCost(DataGridView dataGrid)
         {
             float cost = 0.00f;
-            float result;
 
             foreach (DataGridViewRow row in dataGrid.Rows)
             {
                 if (row.Cells["Cost"].Value != null)
                 {
-                    result = float.Parse(row.Cells["Cost"].Value.ToString());
-                    cost += result;
+                    cost += float.Parse(row.Cells["Cost"].Value.ToString());
                 }
             }
 

@@ -1007,10 +1007,8 @@ namespace CalmeVik.GBMMS.Facade
         {
             MdcChsBatch mdcChsBatch = new MdcChsBatch();
             mdcChsBatch.ID = inChsStorageView.ChsMdcID;
-            // Convert.ToInt32 rounds a fractional count to the nearest integer, with halves going
-            // to the even number, and throws if the value is out of int range.
-            mdcChsBatch.Count = Convert.ToInt32(inChsStorageView.Count);
-            mdcChsBatch.InCount = Convert.ToInt32(inChsStorageView.Count);
+            mdcChsBatch.Count = inChsStorageView.Count;
+            mdcChsBatch.InCount = inChsStorageView.Count;
             mdcChsBatch.InPrice = inChsStorageView.Price;
             mdcChsBatch.InStorageDate = DateTime.Now.Date;
             mdcChsBatch.OutPrice = mdcChsBatchBLL.GetOutPrice(mdcChsBatch.ID);

@@ -132,7 +132,6 @@ namespace CalmeVik.GBMMS.Facade
         /// <param name="consumptionID"></param>
         /// <returns></returns>
         public DataTable GetReturnMedicine(string consumptionID) { 
-            RetailBLL retailBLL=new RetailBLL();
             return retailBLL.GetReturnMedicine(consumptionID);    
         }
 

@@ -298,7 +298,6 @@ namespace CalmeVik.GBMMS.Facade
 				// culture's date format. A DBNull throws FormatException.
 				mdcInVouchers.VoucherDate = System.DateTime.Parse(dr["VoucherDate"].ToString());
 				mdcInVouchers.VoucherNo = dr["VoucherNo"].ToString();
-				return mdcInVouchers;
 			}
 			return mdcInVouchers;
 		}

@@ -289,9 +289,9 @@ namespace CalmeVik.GBMMS.Facade
         private static int minDiscount = 90;
         private static bool isPayDiscount = false;
 
-        private static string strReportPrinter = "默认打印机";
-        private static string strBillReportPrinter = "默认打印机";
-        private static string strTicketPrinter = "默认打印机";
+        private static string strReportPrinter = PRINTER;
+        private static string strBillReportPrinter = PRINTER;
+        private static string strTicketPrinter = PRINTER;
 
         private static bool blnIsBackUpPath = false;
         private static string strBackUpPath = "";

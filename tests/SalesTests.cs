@@ -134,7 +134,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal("01", pays.Rows.Cast<DataRow>().Single()["PayWay"].ToString());
             Assert.Equal(8f, Convert.ToSingle(pays.Rows[0]["Pay"]));
             Assert.Equal(5f, Convert.ToSingle(sell.GetMdcChsPaySum(DateTime.Now, "%").Rows.Cast<DataRow>().Single()["Pay"]));
-            Assert.Empty(sell.GetMdcPaySum(DateTime.Now.AddDays(-1), "%").Rows.Cast<DataRow>());
+            Assert.Empty(sell.GetMdcPaySum(DateTime.Now.AddDays(-1), "%").Rows);
             Card("002", "110102", 0, 0);
             member.InsertMemberFillCash(new MemberFillCash { CardID = "002", IdentityCard = "110102", Cash = 50, Date = DateTime.Now, Worker = "Admin" });
             member.InsertMemberFillCash(new MemberFillCash { CardID = "002", IdentityCard = "110102", Cash = 25.5f, Date = DateTime.Now, Worker = "Admin" });
@@ -185,10 +185,10 @@ namespace CalmeVik.GBMMS.Tests
             Assert.True(member.IsMemberCardExistIdentity("110104"));
             Assert.True(member.IsMemberCardExistId("004"));
             Assert.False(member.IsMemberCardExistId("005"));
-            Assert.Single(member.GetMemberCard().Rows.Cast<DataRow>());
-            Assert.Single(member.GetMemberCardByName("Li").Rows.Cast<DataRow>());
-            Assert.Single(member.GetMemberCardByName("Wang").Rows.Cast<DataRow>());
-            Assert.Empty(member.GetMemberCardByName("Zhao").Rows.Cast<DataRow>());
+            Assert.Single(member.GetMemberCard().Rows);
+            Assert.Single(member.GetMemberCardByName("Li").Rows);
+            Assert.Single(member.GetMemberCardByName("Wang").Rows);
+            Assert.Empty(member.GetMemberCardByName("Zhao").Rows);
             DataTable states = member.GetMemberCardsStateInfo();
             Assert.True(states.Rows.Count > 1);
             string lost = states.Rows[1]["Code"].ToString();
@@ -202,10 +202,10 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal("138", member.GetMemberCardByPhone("138").Rows[0]["Phone"].ToString());
             Assert.Equal(1, member.UpdateReturn("004", "110104", 31, 5));
             Assert.Equal(31f, Convert.ToSingle(member.GetMemberCardByIdentity("110104").Rows[0]["Cash"]));
-            Assert.Single(member.GetMemberFillCashByIdentity("110104").Rows.Cast<DataRow>());
+            Assert.Single(member.GetMemberFillCashByIdentity("110104").Rows);
             sell.InsertMemberConsumption(new MemberConsumption { CardID = "004", IdentityCard = "110104", ConsumptionID = "X2", Consumption = 5, Date = new DateTime(2024, 3, 5, 15, 0, 0) });
-            Assert.Single(member.GetMemberConsumption("004", "110104", new DateTime(2024, 3, 5), new DateTime(2024, 3, 5)).Rows.Cast<DataRow>());
-            Assert.Empty(member.GetMemberConsumption("004", "110104", new DateTime(2024, 3, 6), DateTime.Now).Rows.Cast<DataRow>());
+            Assert.Single(member.GetMemberConsumption("004", "110104", new DateTime(2024, 3, 5), new DateTime(2024, 3, 5)).Rows);
+            Assert.Empty(member.GetMemberConsumption("004", "110104", new DateTime(2024, 3, 6), DateTime.Now).Rows);
             Assert.Equal(1, member.DeleteMemberFillCash("110104"));
             Assert.Equal(1, member.DeleteMemberConsumption("110104"));
             Assert.Equal(1, member.DeleteMemberCard("110104"));
@@ -237,7 +237,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal("SS", fill["Worker"].ToString());
             Assert.Equal(10f, Convert.ToSingle(fill["Surplus"]));
             Assert.Equal(99f, Convert.ToSingle(member.GetMemberCardByID("007").Rows[0]["Fraction"]));
-            Assert.Empty(member.GetMemberFillCashByIdentity("110107").Rows.Cast<DataRow>());
+            Assert.Empty(member.GetMemberFillCashByIdentity("110107").Rows);
         }
 
         [Fact]
@@ -287,7 +287,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(1, fcd.Insert("6906", 2, 3));
             Assert.Equal(1, fcd.Delete("6905"));
             Assert.Equal(1, fcd.Delete());
-            Assert.Empty(fcd.GetOutMdcStorage().Rows.Cast<DataRow>());
+            Assert.Empty(fcd.GetOutMdcStorage().Rows);
             ChsStock("91", 100);
             Assert.Equal(1, fcd.InsertChs("91", 0.2f, 30));
             Assert.Equal(1, fcd.UpdateChs("91", 0.3f, 40));
@@ -298,7 +298,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(1, fcd.DeleteChs("91"));
             fcd.InsertChs("92", 0.2f, 30);
             Assert.Equal(1, fcd.DeleteChs());
-            Assert.Empty(fcd.GetOutMdcChsStorage().Rows.Cast<DataRow>());
+            Assert.Empty(fcd.GetOutMdcChsStorage().Rows);
         }
 
         [Fact]
@@ -319,7 +319,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal("Zhao", got.Doctor);
             DataTable lines = fcd.GetRetailBatch(id);
             Assert.Equal(new[] { "B1", "B2" }, lines.Rows.Cast<DataRow>().Select(r => r["BatchNumber"].ToString()).ToArray());
-            Assert.Empty(fcd.GetRetailChsBatch(id).Rows.Cast<DataRow>());
+            Assert.Empty(fcd.GetRetailChsBatch(id).Rows);
             Assert.Equal(1, fcd.Delete(id));
             Assert.False(fcd.IsExistRegisterPrescribe(id));
         }
