@@ -14,7 +14,7 @@ namespace CalmeVik.GBMMS.Facade
     /// </summary>
     public class AutoTimer
     {
-        public delegate void CompleteHandler(int present);
+        public delegate void CompleteHandler(int percent);
         /// <summary>
         /// Static, so handlers stay attached across all callers until removed.
         /// </summary>
@@ -29,11 +29,11 @@ namespace CalmeVik.GBMMS.Facade
             foreach (DataRow dr in dt.Rows)
             {
                 int index = dt.Rows.IndexOf(dr);
-                // Percent of rows started, 0 to 99; e.g. row 3 of 4 gives 75. Completion (100) is
-                // never reported. The loop body never runs when there are no rows, so dtCount is
-                // never zero here.
-                int present = index * 100 / dtCount;
-                Completeing(present);
+                // Percent of rows started, 0 to 99; e.g. index 3 of 4 rows gives 75. Completion
+                // (100) is never reported. The loop body never runs when there are no rows, so
+                // dtCount is never zero here.
+                int percent = index * 100 / dtCount;
+                Completeing(percent);
                 //个人卡充值
                 float up = int.Parse((dr["Fraction"].ToString()))/SysDispositionFCD.ReturnBase;
                 float low = int.Parse((dr["Fraction"].ToString()))%SysDispositionFCD.ReturnBase;

@@ -30,20 +30,20 @@ namespace CalmeVik.GBMMS.Facade
         /// <summary>
         /// 药品供货厂家BLL
         /// </summary>
-        private SupplyFactoryMdcBLL SupplyFactoryMdcBLL=new SupplyFactoryMdcBLL();
+        private SupplyFactoryMdcBLL supplyFactoryMdcBLL=new SupplyFactoryMdcBLL();
 
         /// <summary>
         /// 中药供货厂家BLL
         /// </summary>
-        private SupplyFactoryMdcChsBLL SupplyFactoryMdcChsBLL = new SupplyFactoryMdcChsBLL();
+        private SupplyFactoryMdcChsBLL supplyFactoryMdcChsBLL = new SupplyFactoryMdcChsBLL();
         /// <summary>
         /// 药品供货厂商BLL
         /// </summary>
-        private SupplyMdcBLL SupplyMdcBLL=new SupplyMdcBLL();
+        private SupplyMdcBLL supplyMdcBLL=new SupplyMdcBLL();
         /// <summary>
         /// 中药供货厂商BLL
         /// </summary>
-        private SupplyMdcChsBLL SupplyMdcChsBLL = new SupplyMdcChsBLL();
+        private SupplyMdcChsBLL supplyMdcChsBLL = new SupplyMdcChsBLL();
 
         /// <summary>
         /// 转义SQL字符串中的单引号
@@ -64,10 +64,10 @@ namespace CalmeVik.GBMMS.Facade
             // The factory row is deleted first and its supplier links second, both matched on the
             // same escaped code; the two calls are not wrapped together, so a failure in the
             // second leaves links without their factory.
-            SupplyFactoryMdcBLL.Delete(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
+            supplyFactoryMdcBLL.Delete(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
             // Removes every supplier link tied to the factory so no link is left pointing at a
             // deleted factory code.
-            SupplyMdcBLL.DeleteSupplyMdc(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
+            supplyMdcBLL.DeleteSupplyMdc(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace CalmeVik.GBMMS.Facade
         public void DeleteSupplyFactoryMdcChs(string supplyFactoryCode) {
             // Same two-step removal as the drug version, against the herb factory and herb
             // supplier tables.
-            SupplyFactoryMdcChsBLL.Delete(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
+            supplyFactoryMdcChsBLL.Delete(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
             // Clears the herb supplier links for this factory code after the factory row itself is
             // gone.
-            SupplyMdcChsBLL.DeleteSupplyMdcChs(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
+            supplyMdcChsBLL.DeleteSupplyMdcChs(string.Format(" where SupplyFactoryCode='{0}'", EscapeSql(supplyFactoryCode)));
         }
 
         #region 基本信息管理
@@ -283,7 +283,7 @@ namespace CalmeVik.GBMMS.Facade
                 chsCode = "%" + chsCode;
             }
             // The BLL method name carries a doubled "Get" and must be called as written.
-            return dictionaryMdcChsBLL.GetGetDictionaryMdcChsByChsCode(chsCode);
+            return dictionaryMdcChsBLL.GetDictionaryMdcChsByChsCode(chsCode);
         }
 
         /// <summary>

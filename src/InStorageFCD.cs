@@ -32,7 +32,7 @@ namespace CalmeVik.GBMMS.Facade
         /// left unset. Its year matches the lowest value a SQL datetime column accepts. Readers
         /// treat this value as "no date", not as a real date.
         /// </summary>
-        private const string DEFALT_DATE = "1753-01-01";
+        private const string DEFAULT_DATE = "1753-01-01";
 
         /// <summary>
         /// 转义SQL字符串中的单引号
@@ -391,7 +391,7 @@ namespace CalmeVik.GBMMS.Facade
             {
                 chsCode = "%" + chsCode;
             }
-            return dictionaryMdcChsBLL.GetGetDictionaryMdcChsByChsCode(chsCode);
+            return dictionaryMdcChsBLL.GetDictionaryMdcChsByChsCode(chsCode);
         }
 
         /// <summary>
@@ -534,11 +534,11 @@ namespace CalmeVik.GBMMS.Facade
             inStorageHistory.UnitCode = dataRow.Cells["UnitCode"].Value.ToString();
             inStorageHistory.DrugFormCode = dataRow.Cells["DrugFormCode"].Value.ToString();
             inStorageHistory.ProductionFactoryCode = dataRow.Cells["ProductionFactoryCode"].Value.ToString();
-            // An empty cell becomes DEFALT_DATE. Any other text must parse as a date, or
+            // An empty cell becomes DEFAULT_DATE. Any other text must parse as a date, or
             // DateTime.Parse throws.
             if (dataRow.Cells["ProductionDate"].Value.ToString() == "")
             {
-                inStorageHistory.ProductionDate = DateTime.Parse(DEFALT_DATE);
+                inStorageHistory.ProductionDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -546,7 +546,7 @@ namespace CalmeVik.GBMMS.Facade
             }
             if (dataRow.Cells["InDate"].Value.ToString() == "")
             {
-                inStorageHistory.InDate = DateTime.Parse(DEFALT_DATE);
+                inStorageHistory.InDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -554,7 +554,7 @@ namespace CalmeVik.GBMMS.Facade
             }
             if (dataRow.Cells["EffectiveDate"].Value.ToString() == "")
             {
-                inStorageHistory.EffectiveDate = DateTime.Parse(DEFALT_DATE);
+                inStorageHistory.EffectiveDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -621,10 +621,10 @@ namespace CalmeVik.GBMMS.Facade
             inChsStorageHistory.TypeCode = dataRow.Cells["TypeCode"].Value.ToString();
             inChsStorageHistory.UnitCode = dataRow.Cells["UnitCode"].Value.ToString();
             inChsStorageHistory.ProductionAreaCode = dataRow.Cells["ProductionAreaCode"].Value.ToString();
-            // An empty InDate becomes DEFALT_DATE, and any other text must parse as a date.
+            // An empty InDate becomes DEFAULT_DATE, and any other text must parse as a date.
             if (dataRow.Cells["InDate"].Value.ToString() == "")
             {
-                inChsStorageHistory.InDate = DateTime.Parse(DEFALT_DATE);
+                inChsStorageHistory.InDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -685,19 +685,19 @@ namespace CalmeVik.GBMMS.Facade
             inStorage.DrugFormCode = dataRow["DrugFormCode"].ToString();
             inStorage.ProductionFactoryCode = dataRow["ProductionFactoryCode"].ToString();
             // Production date, effective date and batch number always start as placeholders:
-            // DEFALT_DATE and an empty string. They are meant to be filled in later on the draft.
-            inStorage.ProductionDate = DateTime.Parse(DEFALT_DATE);
-            // An empty InDate, or a column holding null, falls back to DEFALT_DATE. `|` evaluates
+            // DEFAULT_DATE and an empty string. They are meant to be filled in later on the draft.
+            inStorage.ProductionDate = DateTime.Parse(DEFAULT_DATE);
+            // An empty InDate, or a column holding null, falls back to DEFAULT_DATE. `|` evaluates
             // both sides.
             if (dataRow["InDate"] == null | dataRow["InDate"].ToString() == "")
             {
-                inStorage.InDate = DateTime.Parse(DEFALT_DATE);
+                inStorage.InDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
                 inStorage.InDate = DateTime.Parse(dataRow["InDate"].ToString());
             }
-            inStorage.EffectiveDate = DateTime.Parse(DEFALT_DATE);
+            inStorage.EffectiveDate = DateTime.Parse(DEFAULT_DATE);
             inStorage.BatchNumber = "";
             inStorage.Worker = dataRow["Worker"].ToString();
             return inStorage;
@@ -724,10 +724,10 @@ namespace CalmeVik.GBMMS.Facade
             inChsStorage.TypeCode = dataRow["TypeCode"].ToString();
             inChsStorage.UnitCode = dataRow["UnitCode"].ToString();
             inChsStorage.ProductionAreaCode = dataRow["ProductionAreaCode"].ToString();
-            // Empty InDate falls back to DEFALT_DATE, as in ToInStorage.
+            // Empty InDate falls back to DEFAULT_DATE, as in ToInStorage.
             if (dataRow["InDate"] == null | dataRow["InDate"].ToString() == "")
             {
-                inChsStorage.InDate = DateTime.Parse(DEFALT_DATE);
+                inChsStorage.InDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -834,10 +834,10 @@ namespace CalmeVik.GBMMS.Facade
                 mdcBatch.Count = int.Parse(dataRow.Cells["Count"].Value.ToString());
             }
             // Both an empty cell and "0001-01-01", the text of an unset DateTime, map to
-            // DEFALT_DATE.
+            // DEFAULT_DATE.
             if ((dataRow.Cells["EffectiveDate"].Value.ToString() == "") | (dataRow.Cells["EffectiveDate"].Value.ToString() == "0001-01-01"))
             {
-                mdcBatch.EffectiveDate = DateTime.Parse(DEFALT_DATE);
+                mdcBatch.EffectiveDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -860,7 +860,7 @@ namespace CalmeVik.GBMMS.Facade
             mdcBatch.PriceCode = mdcBatchBLL.GetPriceCode(mdcBatch.BarCode);
             if ((dataRow.Cells["ProductionDate"].Value.ToString() == "") | (dataRow.Cells["ProductionDate"].Value.ToString() == "0001-01-01"))
             {
-                mdcBatch.ProductionDate = DateTime.Parse(DEFALT_DATE);
+                mdcBatch.ProductionDate = DateTime.Parse(DEFAULT_DATE);
             }
             else
             {
@@ -877,7 +877,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns>药品批次</returns>
         public MdcBatch ToMdcBatch(InStorageView inStorageView)
         {
-            // View version of ToMdcBatch. Dates are copied as they are, with no DEFALT_DATE
+            // View version of ToMdcBatch. Dates are copied as they are, with no DEFAULT_DATE
             // mapping, so the view must already hold valid dates.
             MdcBatch mdcBatch = new MdcBatch();
             mdcBatch.BarCode = inStorageView.BarCode;
@@ -1115,7 +1115,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns>影响行数</returns>
         public int InstorageDeleteChsBatch(string id)
         {
-            return mdcChsBatchBLL.InstorageDelete(id);
+            return mdcChsBatchBLL.InStorageDelete(id);
         }
 
         /// <summary>
@@ -1125,7 +1125,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int IntertMdcBatch(MdcBatch mdcBatch)
         {
-            return mdcBatchBLL.Intert(mdcBatch);
+            return mdcBatchBLL.Insert(mdcBatch);
         }
 
         /// <summary>
@@ -1135,7 +1135,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int IntertMdcChsBatch(MdcChsBatch mdcChsBatch)
         {
-            return mdcChsBatchBLL.Intert(mdcChsBatch);
+            return mdcChsBatchBLL.Insert(mdcChsBatch);
         }
 
         /// <summary>
@@ -1275,9 +1275,9 @@ namespace CalmeVik.GBMMS.Facade
         /// </summary>
         /// <param name="inChsStorage">药品入库临时表对象</param>
         /// <returns>影响行数</returns>
-        public int UpdateInChsStorage(InChsStorage inChsStorage, string inStorageID, string id, string name)
+        public int UpdateInChsStorage(InChsStorage inChsStorage, string inStorageID, string chsMdcID, string name)
         {
-            return inChsStorageBll.Update(inChsStorage, inStorageID, id, name);
+            return inChsStorageBll.Update(inChsStorage, inStorageID, chsMdcID, name);
         }
         
         /// <summary>

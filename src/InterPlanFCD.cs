@@ -18,9 +18,9 @@ namespace CalmeVik.GBMMS.Facade
         #region 方法的说明
         private SupplyFactoryMdcBLL supplyFactoryMdcBLL = new SupplyFactoryMdcBLL();
         private SupplyFactoryMdcChsBLL supplyFactoryMdcChsBLL = new SupplyFactoryMdcChsBLL();
-        private SupplyMdcBLL SupplyMdcBLL = new SupplyMdcBLL();
+        private SupplyMdcBLL supplyMdcBLL = new SupplyMdcBLL();
         private DictionaryMdcBLL dictionaryMdcBLL = new DictionaryMdcBLL();
-        private SupplyMdcChsBLL SupplyMdcChsBLL = new SupplyMdcChsBLL();
+        private SupplyMdcChsBLL supplyMdcChsBLL = new SupplyMdcChsBLL();
         private DictionaryMdcChsBLL dictionaryMdcChsBLL = new DictionaryMdcChsBLL();
 
 
@@ -530,7 +530,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int InsertSupplyMdc(SupplyMdc supplyMdc)
         {
-            return SupplyMdcBLL.InsertSupplyMdc(supplyMdc);
+            return supplyMdcBLL.InsertSupplyMdc(supplyMdc);
         }
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int UpdateSupplyMdc(SupplyMdc supplyMdc)
         {
-            return SupplyMdcBLL.UpdateSupplyMdc(supplyMdc);
+            return supplyMdcBLL.UpdateSupplyMdc(supplyMdc);
         }
 
         /// <summary>
@@ -550,10 +550,9 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public DataTable GetSupplyMdc(string strSQLWhere)
         {
-            // The condition string is passed through as is. It overloads on the same single string
-            // parameter as GetSupplyMdcByID, so the BLL receives a where clause and an ID through
-            // the same call.
-            return SupplyMdcBLL.GetSupplyMdc(strSQLWhere);
+            // The condition string is passed through as is. GetSupplyMdcByID calls the same BLL
+            // method, so the BLL receives a where clause and an ID through the same call.
+            return supplyMdcBLL.GetSupplyMdc(strSQLWhere);
         }
 
         /// <summary>
@@ -565,7 +564,7 @@ namespace CalmeVik.GBMMS.Facade
         {
             // Calls the same GetSupplyMdc(string) as GetSupplyMdc above, so the ID reaches the BLL
             // exactly as a condition string would.
-            return SupplyMdcBLL.GetSupplyMdc(id);
+            return supplyMdcBLL.GetSupplyMdc(id);
         }
 
         /// <summary>
@@ -575,7 +574,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int DeleteSupplyMdc(string strSqlWhere)
         {
-            return SupplyMdcBLL.DeleteSupplyMdc(strSqlWhere);
+            return supplyMdcBLL.DeleteSupplyMdc(strSqlWhere);
         }
 
         /// <summary>
@@ -587,7 +586,7 @@ namespace CalmeVik.GBMMS.Facade
         {
             // Same BLL method as DeleteSupplyMdc(strSqlWhere); the ID goes through the same
             // single-string call.
-            return SupplyMdcBLL.DeleteSupplyMdc(id);
+            return supplyMdcBLL.DeleteSupplyMdc(id);
         }
 
         /// <summary>
@@ -598,7 +597,7 @@ namespace CalmeVik.GBMMS.Facade
         {
             // Returns the current maximum. A caller that builds a new ID from it and inserts later
             // can collide with another caller doing the same.
-            return SupplyMdcBLL.GetMaxID();
+            return supplyMdcBLL.GetMaxID();
         }
 
         /// <summary>
@@ -621,7 +620,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int InsertSupplyMdcChs(SupplyMdcChs supplyMdc)
         {
-            return SupplyMdcChsBLL.InsertSupplyMdcChs(supplyMdc);
+            return supplyMdcChsBLL.InsertSupplyMdcChs(supplyMdc);
         }
 
         /// <summary>
@@ -631,7 +630,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int UpdateSupplyMdcChs(SupplyMdcChs supplyMdc)
         {
-            return SupplyMdcChsBLL.UpdateSupplyMdcChs(supplyMdc);
+            return supplyMdcChsBLL.UpdateSupplyMdcChs(supplyMdc);
         }
 
         /// <summary>
@@ -641,7 +640,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public DataTable GetSupplyMdcChs(string strSQLWhere)
         {
-            return SupplyMdcChsBLL.GetSupplyMdcChs(strSQLWhere);
+            return supplyMdcChsBLL.GetSupplyMdcChs(strSQLWhere);
         }
 
         /// <summary>
@@ -653,7 +652,7 @@ namespace CalmeVik.GBMMS.Facade
         {
             // Same call as GetSupplyMdcChs(strSQLWhere); the ID is passed as the single string
             // argument.
-            return SupplyMdcChsBLL.GetSupplyMdcChs(id);
+            return supplyMdcChsBLL.GetSupplyMdcChs(id);
         }
 
         /// <summary>
@@ -663,7 +662,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public int DeleteSupplyMdcChs(string strSqlWhere)
         {
-            return SupplyMdcChsBLL.DeleteSupplyMdcChs(strSqlWhere);
+            return supplyMdcChsBLL.DeleteSupplyMdcChs(strSqlWhere);
         }
 
         /// <summary>
@@ -674,7 +673,7 @@ namespace CalmeVik.GBMMS.Facade
         public int DeleteSupplyMdcChsByID(string id)
         {
             // Same BLL method as the condition-based delete, called with the ID as its argument.
-            return SupplyMdcChsBLL.DeleteSupplyMdcChs(id);
+            return supplyMdcChsBLL.DeleteSupplyMdcChs(id);
         }
 
         /// <summary>
@@ -684,7 +683,7 @@ namespace CalmeVik.GBMMS.Facade
         public int GetMaxChsID()
         {
             // Same race as GetMaxID: the maximum is read without reserving the next value.
-            return SupplyMdcChsBLL.GetMaxID();
+            return supplyMdcChsBLL.GetMaxID();
         }
 
         /// <summary>
@@ -694,7 +693,7 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public DataTable GetDictionaryMdcChsByChs(string chsCode)
         {
-            return dictionaryMdcChsBLL.GetGetDictionaryMdcChsByChsCode(chsCode);
+            return dictionaryMdcChsBLL.GetDictionaryMdcChsByChsCode(chsCode);
         }
         #endregion
 

@@ -199,10 +199,10 @@ namespace CalmeVik.GBMMS.Facade
 
         public static void WritePath(string path)
         {
-            string dataFolder = @"GBMMS_DB\GBMMS_Data.MDF";
+            string dataFile = @"GBMMS_DB\GBMMS_Data.MDF";
 
             Common.SettingsXml.Read(path + APP_FILE);
-            Common.SettingsXml.DataPath = path + dataFolder;
+            Common.SettingsXml.DataPath = path + dataFile;
             Common.SettingsXml.Save();
         }
     }

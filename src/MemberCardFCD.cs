@@ -46,14 +46,14 @@ namespace CalmeVik.GBMMS.Facade
         /// 按唯一卡号修改醒余额和积分
         /// </summary>
         /// <param name="id">唯一卡号</param>
-        /// <param name="identfy">身份证</param>
+        /// <param name="identityCard">身份证</param>
         /// <param name="cash">返回的余额</param>
         /// <param name="fraction">返回的积分</param>
         /// <returns></returns>
-        public int UpdateReturn(string id, string identfy, float cash, float fraction) {
+        public int UpdateReturn(string id, string identityCard, float cash, float fraction) {
             // Writes the given balance and points onto the card matched by card ID and identity
             // number; the values replace what is stored rather than being added.
-            return memberCardBLL.Update(id, identfy, cash, fraction);
+            return memberCardBLL.Update(id, identityCard, cash, fraction);
         }
 
 

@@ -232,20 +232,20 @@ namespace CalmeVik.GBMMS.Facade
         public string GetNewMdcConsumptionID()
         {
             int i;
-            string id, chsCode;
+            string id, pre;
             // The "00" format pads IDs below 10 to two digits; IDs of 100 or more widen the
             // prefix, so the prefix length changes.
             id = UserLogin.UserID.ToString("00");
             // Prefix is X + yyMMdd + two-digit user ID, e.g. user 7 on 5 March 2024 gives
             // "X24030507". The sequence therefore restarts per user per day.
-            chsCode = "X" + DateTime.Now.ToString("yyMMdd") + id;
+            pre = "X" + DateTime.Now.ToString("yyMMdd") + id;
             // GetMaxID looks up the highest sequence already used under this prefix. Two callers
             // reading the same maximum before either inserts get the same number.
-            i = consumptionBLL.GetMaxID(chsCode);
+            i = consumptionBLL.GetMaxID(pre);
             i++;
             // Five-digit sequence, e.g. max 41 gives "X2403050700042". Past 99999 the format
             // widens to six digits.
-            return chsCode + i.ToString("00000");
+            return pre + i.ToString("00000");
         }
         /// <summary>
         /// 生成中药饮片销售单号
@@ -254,13 +254,13 @@ namespace CalmeVik.GBMMS.Facade
         public string GetNewMdcChsConsumptionID()
         {
             int i;
-            string chsCode;
+            string pre;
             // Same scheme as the Western-medicine number, but with prefix "Z", so the two kinds
             // never share a sequence.
-            chsCode = "Z" + DateTime.Now.ToString("yyMMdd") + UserLogin.UserID.ToString("00");
-            i = consumptionBLL.GetMaxID(chsCode);
+            pre = "Z" + DateTime.Now.ToString("yyMMdd") + UserLogin.UserID.ToString("00");
+            i = consumptionBLL.GetMaxID(pre);
             i++;
-            return chsCode + i.ToString("00000");
+            return pre + i.ToString("00000");
         }
 
         /// <summary>

@@ -12,14 +12,14 @@ namespace CalmeVik.GBMMS.Facade
 	/// </summary>
 	public class StorageManageFCD
 	{
-		public int InsertMdcChsPriceTag(MdcChsPriceTag mdcPrice)
+		public int InsertMdcChsPriceTag(MdcChsPriceTag mdcPriceTag)
 		{
-			return this.mdcChsPriceTagBLL.Insert(mdcPrice);
+			return this.mdcChsPriceTagBLL.Insert(mdcPriceTag);
 		}
 
-		public int UpdateMdcChsPriceTag(MdcChsPriceTag mdcPrice)
+		public int UpdateMdcChsPriceTag(MdcChsPriceTag mdcPriceTag)
 		{
-			return this.mdcChsPriceTagBLL.Update(mdcPrice);
+			return this.mdcChsPriceTagBLL.Update(mdcPriceTag);
 		}
 
 		/// <summary>
@@ -45,14 +45,14 @@ namespace CalmeVik.GBMMS.Facade
 			return this.mdcChsPriceTagBLL.GetMdcChsPriceTag();
 		}
 
-		public int InsertMdcPriceTag(MdcPriceTag mdcPrice)
+		public int InsertMdcPriceTag(MdcPriceTag mdcPriceTag)
 		{
-			return this.mdcPriceTagBLL.Insert(mdcPrice);
+			return this.mdcPriceTagBLL.Insert(mdcPriceTag);
 		}
 
-		public int UpdateMdcPriceTag(MdcPriceTag mdcPrice)
+		public int UpdateMdcPriceTag(MdcPriceTag mdcPriceTag)
 		{
-			return this.mdcPriceTagBLL.Update(mdcPrice);
+			return this.mdcPriceTagBLL.Update(mdcPriceTag);
 		}
 
 		/// <summary>
@@ -264,28 +264,28 @@ namespace CalmeVik.GBMMS.Facade
 
 		public MdcInVouchersView GetMdcInVouchers(string id)
 		{
-			DataTable dtHis = null;
+			DataTable dtVouchers = null;
 			// The voucher id alone picks the table. An "X" at any position after the first
 			// character sends it to the packaged vouchers. An id with no "X", or with "X" only as
 			// its first character (IndexOf returns 0), goes to the herbal vouchers. A null id
 			// throws here.
 			if (id.IndexOf("X") > 0)
 			{
-				dtHis = this.mdcInVouchersBLL.GetMdcInVouchers(id);
+				dtVouchers = this.mdcInVouchersBLL.GetMdcInVouchers(id);
 			}
 			else
 			{
-				dtHis = this.mdcChsInVouchersBLL.GetMdcChsInVouchers(id);
+				dtVouchers = this.mdcChsInVouchersBLL.GetMdcChsInVouchers(id);
 			}
 
 			// The view is always returned, never null. When no voucher row is found, every field
 			// keeps its default value, so callers cannot tell "not found" from an empty voucher
 			// except by checking fields such as ID.
 			MdcInVouchersView mdcInVouchers = new MdcInVouchersView();
-			if (dtHis.Rows.Count > 0)
+			if (dtVouchers.Rows.Count > 0)
 			{
 				// Only the first row is read, and any further rows are ignored.
-				DataRow dr = dtHis.Rows[0];
+				DataRow dr = dtVouchers.Rows[0];
 				mdcInVouchers.ID = dr["ID"].ToString();
 				mdcInVouchers.InStorageType = dr["InStorageType"].ToString();
 				mdcInVouchers.InWorker = dr["InWorker"].ToString();
@@ -357,12 +357,12 @@ namespace CalmeVik.GBMMS.Facade
 		}
 
 		/// <summary>
-		/// The value argument is passed through unchanged to choose the price that is read. The
+		/// The priceCode argument is passed through unchanged to choose the price that is read. The
 		/// result is a float, so prices carry single-precision rounding.
 		/// </summary>
-		public float GetMdcChsPrice(string chsMdcID, string value)
+		public float GetMdcChsPrice(string chsMdcID, string priceCode)
 		{
-			return this.mdcChsPriceBLL.GetMdcChsPrice(chsMdcID, value);
+			return this.mdcChsPriceBLL.GetMdcChsPrice(chsMdcID, priceCode);
 		}
 
 		public int InsertMdcPrice(MdcPrice mdcPrice)
@@ -375,9 +375,9 @@ namespace CalmeVik.GBMMS.Facade
 			return this.mdcPriceBLL.Delete(barCode);
 		}
 
-		public float GetMdcPrice(string barCode, string value)
+		public float GetMdcPrice(string barCode, string priceCode)
 		{
-			return this.mdcPriceBLL.GetMdcPrice(barCode, value);
+			return this.mdcPriceBLL.GetMdcPrice(barCode, priceCode);
 		}
 
 		public Bind[] GetPriceType()
@@ -386,15 +386,15 @@ namespace CalmeVik.GBMMS.Facade
 			// The array is sized to the row count, so an empty table gives an empty array, not
 			// null. Each row's position in the table is also its position in the array, so the
 			// order follows the table.
-			Bind[] votype = new Bind[dtTmp.Rows.Count];
+			Bind[] priceTypes = new Bind[dtTmp.Rows.Count];
 			foreach (DataRow tmpRow in dtTmp.Rows)
 			{
 				int i = dtTmp.Rows.IndexOf(tmpRow);
 				// Bind is built from Name then Code. A DBNull in either column becomes an empty
 				// string.
-				votype[i] = new Bind(tmpRow["Name"].ToString(), tmpRow["Code"].ToString());
+				priceTypes[i] = new Bind(tmpRow["Name"].ToString(), tmpRow["Code"].ToString());
 			}
-			return votype;
+			return priceTypes;
 		}
 
 		public string[] GetOutStorage()
@@ -818,7 +818,7 @@ namespace CalmeVik.GBMMS.Facade
 			if (mdcBatchTemp.BarCode == null)
 			{
 				//插入
-				this.mdcBatchBLL.Intert(mdcBatch);
+				this.mdcBatchBLL.Insert(mdcBatch);
 			}
 			else
 			{
@@ -841,7 +841,7 @@ namespace CalmeVik.GBMMS.Facade
 			if (mdcBatchTemp.ID == null)
 			{
 				//插入
-				this.mdcChsBatchBLL.Intert(mdcBatch);
+				this.mdcChsBatchBLL.Insert(mdcBatch);
 			}
 			else
 			{

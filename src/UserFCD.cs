@@ -23,7 +23,7 @@ namespace CalmeVik.GBMMS.Facade
         /// Copies nothing and checks for subscribers first, so a UserBLL progress report with no
         /// form listening is dropped instead of throwing.
         /// </summary>
-        private void DBCompeling(int value)
+        private void DBCompleting(int value)
         {
             if (DBCompleted != null)
             {
@@ -34,7 +34,7 @@ namespace CalmeVik.GBMMS.Facade
         {
             // Only UserBLL progress is forwarded; role and permission operations never raise
             // DBCompleted.
-            userBLL.DBCompleted += new UserBLL.DBCompletedEventHandler(DBCompeling);
+            userBLL.DBCompleted += new UserBLL.DBCompletedEventHandler(DBCompleting);
         }
 
         #region 查询方法
@@ -133,13 +133,13 @@ namespace CalmeVik.GBMMS.Facade
         /// 更新密码
         /// </summary>
         /// <param name="id"></param>
-        /// <param name="pdw"></param>
+        /// <param name="pwd"></param>
         /// <returns></returns>
-        public bool UpdatePassword(int id,string pdw)
+        public bool UpdatePassword(int id,string pwd)
         {
             // True when at least one row was changed; an unknown id gives false rather than an
             // error.
-            return userBLL.UpdatePassword(id, pdw)>0;
+            return userBLL.UpdatePassword(id, pwd)>0;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace CalmeVik.GBMMS.Tests
 {
     public class ReceivingTests : DbTest
     {
-        private InStorageFCD f = new InStorageFCD();
+        private InStorageFCD inStorage = new InStorageFCD();
         private InterPlanFCD plans = new InterPlanFCD();
         private StorageManageFCD storage = new StorageManageFCD();
         private string day = DateTime.Today.ToString("yyyyMMdd");
@@ -36,30 +36,30 @@ namespace CalmeVik.GBMMS.Tests
         // Receives one western line on a new voucher as the receiving form does; gives the voucher ID.
         private string Receive(string barCode, int count)
         {
-            string vid = f.GetNewMdcInVouchersID("RX" + day);
-            f.InsertMdcInVouchers(Voucher(vid));
+            string vid = inStorage.GetNewMdcInVouchersID("RX" + day);
+            inStorage.InsertMdcInVouchers(Voucher(vid));
             DataGridViewRow row = Row("InStorageID", vid, "BarCode", barCode, "ChsCode", "AMXL", "Count", count.ToString(), "LicenseTitle", "H1", "Name", "阿莫西林",
                 "Price", "2.5", "Standards", "0.25g*24", "SupplyFactoryCode", "000001", "TypeCode", "01", "UnitCode", "000001", "DrugFormCode", "000001",
                 "ProductionFactoryCode", "000001", "ProductionDate", "2026-01-15", "InDate", "2026-02-01", "EffectiveDate", "0001-01-01", "BatchNumber", "B1", "Worker", "Admin");
-            f.InsertInStorageHistory(f.ToInStorageHistory(row));
-            if (!f.IsMdcRoomExistBarCode(barCode))
-                f.InsertMdcRoom(f.ToMdcRoom(row));
-            f.IntertMdcBatch(f.ToMdcBatch(row));
-            f.UpdateMdcInState(vid);
+            inStorage.InsertInStorageHistory(inStorage.ToInStorageHistory(row));
+            if (!inStorage.IsMdcRoomExistBarCode(barCode))
+                inStorage.InsertMdcRoom(inStorage.ToMdcRoom(row));
+            inStorage.IntertMdcBatch(inStorage.ToMdcBatch(row));
+            inStorage.UpdateMdcInState(vid);
             return vid;
         }
 
         private string ReceiveChs(string id, int count)
         {
-            string vid = f.GetNewMdcChsInVouchersID("RZ" + day);
-            f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = vid, VoucherDate = DateTime.Today, InWorker = "Admin" });
+            string vid = inStorage.GetNewMdcChsInVouchersID("RZ" + day);
+            inStorage.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = vid, VoucherDate = DateTime.Today, InWorker = "Admin" });
             DataGridViewRow row = Row("InStorageID", vid, "ChsMdcID", id, "ChsCode", "DG", "Count", count.ToString(), "Name", "当归", "Price", "0.3", "Standards", "片",
                 "SupplyFactoryCode", "000001", "TypeCode", "01", "UnitCode", "000001", "ProductionAreaCode", "甘肃", "InDate", "", "Worker", "Admin");
-            f.InsertInChsStorageHistory(f.ToInChsStorageHistory(row));
-            if (!f.IsMdcChsRoomExistID(id))
-                f.InsertMdcChsRoom(f.ToMdcChsRoom(row));
-            f.IntertMdcChsBatch(f.ToMdcChsBatch(row));
-            f.UpdateMdcInState(vid);
+            inStorage.InsertInChsStorageHistory(inStorage.ToInChsStorageHistory(row));
+            if (!inStorage.IsMdcChsRoomExistID(id))
+                inStorage.InsertMdcChsRoom(inStorage.ToMdcChsRoom(row));
+            inStorage.IntertMdcChsBatch(inStorage.ToMdcChsBatch(row));
+            inStorage.UpdateMdcInState(vid);
             return vid;
         }
 
@@ -67,35 +67,35 @@ namespace CalmeVik.GBMMS.Tests
         public void J14_InVouchers()
         {
             string pre = "RX" + day;
-            Assert.Equal(pre + "0001", f.GetNewMdcInVouchersID(pre));
-            f.InsertMdcInVouchers(Voucher(pre + "0001"));
-            f.InsertMdcInVouchers(Voucher(pre + "0002"));
-            Assert.Equal(pre + "0003", f.GetNewMdcInVouchersID(pre));
-            Assert.True(f.IsExistMdcInVouchersNo("0002"));
-            Assert.False(f.IsExistMdcInVouchersNo("0003"));
-            Assert.Equal(2, f.GetMdcInVouchersCount());
-            Assert.Equal(pre + "0001", f.First(pre + "0002").Rows[0]["ID"]);
-            Assert.Equal(pre + "0002", f.Next(pre + "0001").Rows[0]["ID"]);
-            Assert.Empty(f.Next(pre + "0002").Rows);
-            Assert.Equal(pre + "0001", f.Previous(pre + "0002").Rows[0]["ID"]);
-            Assert.Equal(pre + "0002", f.Last(pre + "0001").Rows[0]["ID"]);
+            Assert.Equal(pre + "0001", inStorage.GetNewMdcInVouchersID(pre));
+            inStorage.InsertMdcInVouchers(Voucher(pre + "0001"));
+            inStorage.InsertMdcInVouchers(Voucher(pre + "0002"));
+            Assert.Equal(pre + "0003", inStorage.GetNewMdcInVouchersID(pre));
+            Assert.True(inStorage.IsExistMdcInVouchersNo("0002"));
+            Assert.False(inStorage.IsExistMdcInVouchersNo("0003"));
+            Assert.Equal(2, inStorage.GetMdcInVouchersCount());
+            Assert.Equal(pre + "0001", inStorage.First(pre + "0002").Rows[0]["ID"]);
+            Assert.Equal(pre + "0002", inStorage.Next(pre + "0001").Rows[0]["ID"]);
+            Assert.Empty(inStorage.Next(pre + "0002").Rows);
+            Assert.Equal(pre + "0001", inStorage.Previous(pre + "0002").Rows[0]["ID"]);
+            Assert.Equal(pre + "0002", inStorage.Last(pre + "0001").Rows[0]["ID"]);
 
             Assert.False(storage.GetMdcInVouchers(pre + "0001").IsIn);
-            f.UpdateMdcInState(pre + "0001");
+            inStorage.UpdateMdcInState(pre + "0001");
             MdcInVouchersView view = storage.GetMdcInVouchers(pre + "0001");
             Assert.True(view.IsIn);
             Assert.Equal("华北制药", view.SupplyFactory);
-            Assert.Equal(1, f.DeleteMdcInVouchers(pre + "0002"));
-            Assert.Single(f.GetMdcInVouchers().Rows);
+            Assert.Equal(1, inStorage.DeleteMdcInVouchers(pre + "0002"));
+            Assert.Single(inStorage.GetMdcInVouchers().Rows);
 
-            string zid = f.GetNewMdcChsInVouchersID("RZ" + day);
-            Assert.Equal(1, f.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = zid, VoucherDate = DateTime.Today }));
-            Assert.Equal(1, f.GetMdcChsInVouchersCount());
-            Assert.Single(f.GetMdcInVouchers(zid).Rows);
-            Assert.Single(f.GetMdcChsInVouchersByNo("0001").Rows);
-            Assert.Equal(zid, f.Last(zid).Rows[0]["ID"]);
-            Assert.Equal(1, f.DeleteMdcChsInVouchers(zid));
-            Assert.Empty(f.GetMdcChsInVouchers().Rows);
+            string zid = inStorage.GetNewMdcChsInVouchersID("RZ" + day);
+            Assert.Equal(1, inStorage.InsertMdcChsInVouchers(new MdcChsInVouchers { ID = zid, VoucherDate = DateTime.Today }));
+            Assert.Equal(1, inStorage.GetMdcChsInVouchersCount());
+            Assert.Single(inStorage.GetMdcInVouchers(zid).Rows);
+            Assert.Single(inStorage.GetMdcChsInVouchersByNo("0001").Rows);
+            Assert.Equal(zid, inStorage.Last(zid).Rows[0]["ID"]);
+            Assert.Equal(1, inStorage.DeleteMdcChsInVouchers(zid));
+            Assert.Empty(inStorage.GetMdcChsInVouchers().Rows);
         }
 
         [Fact]
@@ -103,55 +103,55 @@ namespace CalmeVik.GBMMS.Tests
         {
             string vid = "RX" + day + "0001";
             InStorage s = new InStorage { InStorageID = vid, BarCode = "6901", ChsCode = "AMXL", Name = "阿莫西林", Count = 5, Price = 2.5f, TypeCode = "01", InDate = DateTime.Today };
-            Assert.Equal(1, f.InsertInStorage(s));
-            Assert.True(f.IsInStorageExistName("6901", "阿莫西林", vid));
-            Assert.Single(f.GetInStorageByChsCode("amx", vid).Rows);
-            Assert.Single(f.GetInStorage("01", vid).Rows);
-            Assert.Empty(f.GetInStorage("02", vid).Rows);
+            Assert.Equal(1, inStorage.InsertInStorage(s));
+            Assert.True(inStorage.IsInStorageExistName("6901", "阿莫西林", vid));
+            Assert.Single(inStorage.GetInStorageByChsCode("amx", vid).Rows);
+            Assert.Single(inStorage.GetInStorage("01", vid).Rows);
+            Assert.Empty(inStorage.GetInStorage("02", vid).Rows);
             s.Count = 8;
-            Assert.Equal(1, f.UpdateInStorage(s));
+            Assert.Equal(1, inStorage.UpdateInStorage(s));
             s.Name = "阿莫西林胶囊";
-            Assert.Equal(1, f.UpdateInStorage(s, vid, "6901", "阿莫西林"));
-            DataRow line = f.GetInStorageByBarCode("6901", vid).Rows[0];
+            Assert.Equal(1, inStorage.UpdateInStorage(s, vid, "6901", "阿莫西林"));
+            DataRow line = inStorage.GetInStorageByBarCode("6901", vid).Rows[0];
             Assert.Equal(8, Convert.ToInt32(line["Count"]));
             Assert.Equal("阿莫西林胶囊", line["Name"]);
-            Assert.Equal(1, f.DeleteInStorage("6901", "阿莫西林胶囊", vid));
-            Assert.Empty(f.GetInStorage(vid).Rows);
+            Assert.Equal(1, inStorage.DeleteInStorage("6901", "阿莫西林胶囊", vid));
+            Assert.Empty(inStorage.GetInStorage(vid).Rows);
 
             string zid = "RZ" + day + "0001";
             InChsStorage c = new InChsStorage { InStorageID = zid, ChsMdcID = "41", ChsCode = "DG", Name = "当归", Count = 3, TypeCode = "01" };
-            Assert.Equal(1, f.InsertInChsStorage(c));
-            Assert.True(f.IsInChsStorageExistName("41", "当归", zid));
-            Assert.Single(f.GetInChsStorageByChsCode("dg", zid).Rows);
-            Assert.Single(f.GetInChsStoragById("41").Rows);
+            Assert.Equal(1, inStorage.InsertInChsStorage(c));
+            Assert.True(inStorage.IsInChsStorageExistName("41", "当归", zid));
+            Assert.Single(inStorage.GetInChsStorageByChsCode("dg", zid).Rows);
+            Assert.Single(inStorage.GetInChsStoragById("41").Rows);
             c.Count = 4;
-            Assert.Equal(1, f.UpdateInChsStorage(c, zid, "41", "当归"));
-            Assert.Equal(4, Convert.ToInt32(f.GetInChsStorage("01", zid).Rows[0]["Count"]));
-            Assert.Equal(1, f.DeleteInChsStorage("41", "当归", zid));
-            Assert.Empty(f.GetInChsStorage(zid).Rows);
+            Assert.Equal(1, inStorage.UpdateInChsStorage(c, zid, "41", "当归"));
+            Assert.Equal(4, Convert.ToInt32(inStorage.GetInChsStorage("01", zid).Rows[0]["Count"]));
+            Assert.Equal(1, inStorage.DeleteInChsStorage("41", "当归", zid));
+            Assert.Empty(inStorage.GetInChsStorage(zid).Rows);
         }
 
         [Fact]
         public void J16_CommitReceipt()
         {
             string vid = Receive("6901", 5);
-            Assert.Equal(5, f.GetMdcRoomView("6901").Count);
-            Assert.Equal(5, f.GetMdcBatchView("6901").Count);
+            Assert.Equal(5, inStorage.GetMdcRoomView("6901").Count);
+            Assert.Equal(5, inStorage.GetMdcBatchView("6901").Count);
             DataRow batch = storage.GetMdcBatch("6901").Rows[0];
             Assert.Equal(new DateTime(2026, 1, 15), batch["ProductionDate"]);
             Assert.Equal(new DateTime(1753, 1, 1), batch["EffectiveDate"]);
-            Assert.Single(f.GetInStorageByID(vid).Rows);
-            Assert.True(f.IsInStoreHistory("6901", DateTime.Today));
-            Assert.True(f.IsPlanInStore("6901", new DateTime(2026, 2, 1)));
-            Assert.False(f.IsPlanInStore("6901", new DateTime(2026, 2, 2)));
+            Assert.Single(inStorage.GetInStorageByID(vid).Rows);
+            Assert.True(inStorage.IsInStoreHistory("6901", DateTime.Today));
+            Assert.True(inStorage.IsPlanInStore("6901", new DateTime(2026, 2, 1)));
+            Assert.False(inStorage.IsPlanInStore("6901", new DateTime(2026, 2, 2)));
             Assert.True(storage.GetMdcInVouchers(vid).IsIn);
 
             string zid = ReceiveChs("41", 3);
-            Assert.Equal(3, f.GetMdcChsRoomView("41").Count);
-            Assert.Equal(3, f.GetMdcChsBatchView("41").Count);
-            Assert.Single(f.GetInChsStorageByID(zid).Rows);
-            Assert.True(f.IsInChsStoreHistory("41", DateTime.Today));
-            Assert.True(f.IsPlanInChsStore("41", new DateTime(1753, 1, 1)));
+            Assert.Equal(3, inStorage.GetMdcChsRoomView("41").Count);
+            Assert.Equal(3, inStorage.GetMdcChsBatchView("41").Count);
+            Assert.Single(inStorage.GetInChsStorageByID(zid).Rows);
+            Assert.True(inStorage.IsInChsStoreHistory("41", DateTime.Today));
+            Assert.True(inStorage.IsPlanInChsStore("41", new DateTime(1753, 1, 1)));
         }
 
         [Fact]
@@ -159,18 +159,18 @@ namespace CalmeVik.GBMMS.Tests
         {
             string vid = Receive("6901", 5);
             ReceiveChs("41", 3);
-            Assert.Single(f.GetMdcInStorageByBarCode("6901").Rows);
-            Assert.Single(f.GetMdcInStorageByChsCode("amx").Rows);
-            Assert.Single(f.GetMdcChsInStorageByID("41").Rows);
-            Assert.Single(f.GetMdcChsInStorageByChsCode("dg").Rows);
-            Assert.Equal("阿莫西林", f.GetInStorageByID(vid).Rows[0]["Name"]);
+            Assert.Single(inStorage.GetMdcInStorageByBarCode("6901").Rows);
+            Assert.Single(inStorage.GetMdcInStorageByChsCode("amx").Rows);
+            Assert.Single(inStorage.GetMdcChsInStorageByID("41").Rows);
+            Assert.Single(inStorage.GetMdcChsInStorageByChsCode("dg").Rows);
+            Assert.Equal("阿莫西林", inStorage.GetInStorageByID(vid).Rows[0]["Name"]);
             storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A00003", Name = "自编" });
-            Assert.Equal("SYS_A00003", f.GetNewSysBarCode(10, "SYS_"));
+            Assert.Equal("SYS_A00003", inStorage.GetNewSysBarCode(10, "SYS_"));
 
-            f.InsertInStorage(new InStorage { InStorageID = vid, BarCode = "6902", Name = "x" });
-            f.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "42", Name = "y" });
-            Assert.Equal(1, f.DeleteInStorage());
-            Assert.Equal(1, f.DeleteInChsStorage());
+            inStorage.InsertInStorage(new InStorage { InStorageID = vid, BarCode = "6902", Name = "x" });
+            inStorage.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "42", Name = "y" });
+            Assert.Equal(1, inStorage.DeleteInStorage());
+            Assert.Equal(1, inStorage.DeleteInChsStorage());
         }
 
         [Fact]
@@ -178,21 +178,21 @@ namespace CalmeVik.GBMMS.Tests
         {
             Receive("6901", 5);
             DateTime today = DateTime.Today;
-            Assert.Single(f.GetInStorageHistory(today.AddDays(-3), today.AddDays(3)).Rows);
-            Assert.Single(f.GetInStorageHistory(today, today).Rows);
-            Assert.Empty(f.GetInStorageHistory(today.AddDays(-3), today.AddDays(-1)).Rows);
-            Assert.Single(f.GetInStorageHistory(today.AddDays(-1), today, "01").Rows);
-            Assert.Empty(f.GetInStorageHistory(today.AddDays(-1), today, "02").Rows);
-            Assert.Single(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6901").Rows);
-            Assert.Empty(f.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6902").Rows);
-            Assert.Single(f.GetInStorageHistoryByChsCode(today, today, "AMX").Rows);
-            Assert.Single(f.GetInStorageHistoryByChsCode(today, today, "amx").Rows);
+            Assert.Single(inStorage.GetInStorageHistory(today.AddDays(-3), today.AddDays(3)).Rows);
+            Assert.Single(inStorage.GetInStorageHistory(today, today).Rows);
+            Assert.Empty(inStorage.GetInStorageHistory(today.AddDays(-3), today.AddDays(-1)).Rows);
+            Assert.Single(inStorage.GetInStorageHistory(today.AddDays(-1), today, "01").Rows);
+            Assert.Empty(inStorage.GetInStorageHistory(today.AddDays(-1), today, "02").Rows);
+            Assert.Single(inStorage.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6901").Rows);
+            Assert.Empty(inStorage.GetInStorageHistoryByBarCode(today, today.AddDays(1), "6902").Rows);
+            Assert.Single(inStorage.GetInStorageHistoryByChsCode(today, today, "AMX").Rows);
+            Assert.Single(inStorage.GetInStorageHistoryByChsCode(today, today, "amx").Rows);
         }
 
         [Fact]
         public void J19_SystemBarCodesAndIDs()
         {
-            f.InsertInStorage(new InStorage { InStorageID = "RX1", BarCode = "SYS_A00007", Name = "自编" });
+            inStorage.InsertInStorage(new InStorage { InStorageID = "RX1", BarCode = "SYS_A00007", Name = "自编" });
             storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A00003", Name = "自编" });
             Assert.Equal("SYS_A00008", CommonFCD.GetNewSysBarCode());
             storage.InsertMdcRoom(new MdcRoom { BarCode = "SYS_A99999", Name = "自编" });
@@ -201,7 +201,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.True(CommonFCD.IsSysExistBarCode("SYS_A00003"));
             Assert.False(CommonFCD.IsSysExistBarCode("SYS_A00008"));
 
-            f.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "41", Name = "当归" });
+            inStorage.InsertInChsStorage(new InChsStorage { InStorageID = "RZ1", ChsMdcID = "41", Name = "当归" });
             Assert.Equal(42, CommonFCD.GetNewSysID());
             Assert.True(CommonFCD.IsSysExistID("41"));
             Assert.False(CommonFCD.IsSysExistID("42"));
@@ -228,7 +228,7 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Single(plans.GetInterPlan("01").Rows);
             // A plan line is read back into the plan grid and becomes a draft line of a receipt.
             Assert.Equal(12, Convert.ToInt32(plans.GetInterPlan().Rows[0]["InCount"]));
-            InStorage s = f.ToInStorage(f.GetInterPlan().Rows[0]);
+            InStorage s = inStorage.ToInStorage(inStorage.GetInterPlan().Rows[0]);
             Assert.Equal(12, s.Count);
             Assert.Equal("Admin", s.Worker);
             Assert.Equal(DateTime.Today, s.InDate);
@@ -243,7 +243,7 @@ namespace CalmeVik.GBMMS.Tests
             chs.Name = "全当归";
             Assert.Equal(1, plans.UpdateInterChsPlan(chs, "41", "当归"));
             Assert.Equal("41", plans.GetInterChsPlan("01").Rows[0]["ID"]);
-            Assert.Equal("全当归", f.ToInChsStorage(f.GetInterChsPlan().Rows[0]).Name);
+            Assert.Equal("全当归", inStorage.ToInChsStorage(inStorage.GetInterChsPlan().Rows[0]).Name);
             Assert.Equal(1, plans.DeleteInterChsPlan());
         }
 
@@ -252,7 +252,7 @@ namespace CalmeVik.GBMMS.Tests
         {
             Receive("6901", 5);
             Receive("6902", 30);
-            MdcRoomView room = f.GetMdcRoomView("6901");
+            MdcRoomView room = inStorage.GetMdcRoomView("6901");
             room.MinStorage = 10;
             room.MaxStorage = 20;
             storage.UpdateMdcRoom(room);
@@ -262,13 +262,13 @@ namespace CalmeVik.GBMMS.Tests
             Assert.Equal(15, Convert.ToInt32(dt.Rows[0]["InCount"]));
             Assert.Single(plans.GetInPlanRoom("01").Rows);
             Assert.Empty(plans.GetInPlanRoom("02").Rows);
-            MdcRoomView noMax = f.GetMdcRoomView("6902");
+            MdcRoomView noMax = inStorage.GetMdcRoomView("6902");
             noMax.MinStorage = 40;
             storage.UpdateMdcRoom(noMax);
             Assert.Equal(10, Convert.ToInt32(plans.GetInPlanRoom().Select("BarCode='6902'")[0]["InCount"]));
 
             ReceiveChs("41", 3);
-            MdcChsRoomView chs = f.GetMdcChsRoomView("41");
+            MdcChsRoomView chs = inStorage.GetMdcChsRoomView("41");
             chs.MinStorage = 5;
             chs.MaxStorage = 9;
             storage.UpdateMdcChsRoom(chs);

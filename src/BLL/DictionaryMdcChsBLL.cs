@@ -19,7 +19,7 @@ namespace CalmeVik.GBMMS.BLL
             return db.GetDataTable("select * from DictionaryMdcChs where UpdateDate>=current_date order by UpdateDate desc, ID desc");
         }
 
-        public DataTable GetGetDictionaryMdcChsByChsCode(string chsCode)
+        public DataTable GetDictionaryMdcChsByChsCode(string chsCode)
         {
             return db.GetDataTable("select * from DictionaryMdcChs where ChsCode ilike @p0 || '%' order by ChsCode, ID", chsCode);
         }

@@ -14,9 +14,9 @@ namespace CalmeVik.GBMMS.BLL
             return db.GetDataTable("select * from InChsStorageHistory");
         }
 
-        public DataTable GetInChsStorageByID(string id)
+        public DataTable GetInChsStorageByID(string inStorageID)
         {
-            return db.GetDataTable("select * from InChsStorageHistory where InStorageID=@p0", id);
+            return db.GetDataTable("select * from InChsStorageHistory where InStorageID=@p0", inStorageID);
         }
 
         public DataTable GetInChsStorageByChsMdcID(string chsMdcID)

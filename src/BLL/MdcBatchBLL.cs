@@ -69,7 +69,7 @@ namespace CalmeVik.GBMMS.BLL
         }
 
         // The price date starts as the day the batch came in.
-        public int Intert(MdcBatch b)
+        public int Insert(MdcBatch b)
         {
             return db.ExecuteSql("insert into MdcBatch values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p1)", b.BarCode, b.InStorageDate, b.BatchNumber, b.ProductionDate, b.EffectiveDate, b.SupplyFactoryCode, b.InCount, b.Count, b.InPrice, b.OutPrice, b.PriceCode);
         }

@@ -58,13 +58,13 @@ namespace CalmeVik.GBMMS.BLL
         }
 
         // Drops the batch this item got from today's receipt.
-        public int InstorageDelete(string id)
+        public int InStorageDelete(string id)
         {
             return db.ExecuteSql("delete from MdcChsBatch where ID=@p0 and InStorageDate=@p1", id, DateTime.Now.Date);
         }
 
         // The price date starts as the day the batch came in.
-        public int Intert(MdcChsBatch b)
+        public int Insert(MdcChsBatch b)
         {
             return db.ExecuteSql("insert into MdcChsBatch values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p1)", b.ID, b.InStorageDate, b.SupplyFactoryCode, b.InCount, b.Count, b.InPrice, b.OutPrice, b.PriceCode);
         }

@@ -23,9 +23,9 @@ namespace CalmeVik.GBMMS.BLL
             return db.ExecuteSql("insert into MdcChsPrice values (@p0, @p1, @p2)", p.ChsMdcID, p.PriceCode, p.Price);
         }
 
-        public float GetMdcChsPrice(string chsMdcID, string value)
+        public float GetMdcChsPrice(string chsMdcID, string priceCode)
         {
-            return (float)db.GetScalar("select coalesce((select Price from MdcChsPrice where ChsMdcID=@p0 and PriceCode=@p1 limit 1), 0)", chsMdcID, value);
+            return (float)db.GetScalar("select coalesce((select Price from MdcChsPrice where ChsMdcID=@p0 and PriceCode=@p1 limit 1), 0)", chsMdcID, priceCode);
         }
 
         public int Delete(string chsMdcID)

@@ -23,9 +23,9 @@ namespace CalmeVik.GBMMS.BLL
             return db.ExecuteSql("insert into MdcPrice values (@p0, @p1, @p2)", p.BarCode, p.PriceCode, p.Price);
         }
 
-        public float GetMdcPrice(string barCode, string value)
+        public float GetMdcPrice(string barCode, string priceCode)
         {
-            return (float)db.GetScalar("select coalesce((select Price from MdcPrice where BarCode=@p0 and PriceCode=@p1 limit 1), 0)", barCode, value);
+            return (float)db.GetScalar("select coalesce((select Price from MdcPrice where BarCode=@p0 and PriceCode=@p1 limit 1), 0)", barCode, priceCode);
         }
 
         public int Delete(string barCode)
