@@ -384,9 +384,10 @@ namespace CalmeVik.GBMMS.Facade
         /// <returns></returns>
         public DataTable GetDictionaryMdcChsByChsCode(string chsCode)
         {
-            // With the ChsCodeLike setting on, a leading "%" turns the code into a LIKE pattern,
-            // so stored codes that end with the typed text also match. With it off, the code goes
-            // through unchanged. The same switch is applied in every ChsCode lookup in this class.
+            // The business layer appends "%", so the code matches at the start of a stored code.
+            // With the ChsCodeLike setting on, a leading "%" as well lets it match anywhere in
+            // the code. The same switch is applied in the ChsCode lookups that go through a
+            // business-layer ChsCode method (GetInStorageHistoryByChsCode builds its own).
             if (SysDispositionFCD.ChsCodeLike)
             {
                 chsCode = "%" + chsCode;

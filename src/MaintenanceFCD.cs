@@ -249,8 +249,8 @@ namespace CalmeVik.GBMMS.Facade
         public DataTable GetMdcChsMaintenanceByBarCode(string barCode, DateTime startDate, DateTime endDate)
         {
 
-            // As in the unassembled case, the barcode goes to the ChsMdcID lookup; both the
-            // assembled and the unassembled barcode methods call GetUnMdc... and GetMdc...
+            // As in the unassembled case, the barcode goes to the ChsMdcID lookup; the
+            // unassembled and the assembled barcode methods call the GetUnMdc... and GetMdc...
             // variants of that lookup respectively.
             return mdcChsMaintenanceBLL.GetMdcChsMaintenanceByChsMdcID(barCode, startDate, endDate);
         }

@@ -52,8 +52,7 @@ namespace CalmeVik.GBMMS.Facade
                 inPrice = float.Parse(curRow.Cells["InPrice"].Value.ToString());
             }
             float count = 0; 
-            // Return count is the only cell also checked for null, since it may not have been
-            // filled in yet.
+            // Return count is also checked for null, since it may not have been filled in yet.
             if(curRow.Cells["ReturnCount"].Value!=null&&curRow.Cells["ReturnCount"].Value.ToString()!="")
             {
                 count=float.Parse(curRow.Cells["ReturnCount"].Value.ToString());

@@ -7,8 +7,9 @@ namespace CalmeVik.GBMMS.Facade
 	/// <summary>
 	/// Facade that forms call for stock, batch, price, price tag, voucher and sales data. Names
 	/// with "Chs" or "Z" use the herbal tables, and names with "X" or no marker use the packaged
-	/// tables. Each method hands off to one BLL object, apart from the few that shape input or
-	/// combine steps.
+	/// tables; but "ByChs" and "ByChsCode" mean a look-up by pinyin code, the GetPriceInfo
+	/// methods are herbal, and GetMdcInVouchers picks the table by the voucher id. Each method
+	/// hands off to one BLL object, apart from the few that shape input or combine steps.
 	/// </summary>
 	public class StorageManageFCD
 	{
@@ -249,8 +250,8 @@ namespace CalmeVik.GBMMS.Facade
 		}
 
 		/// <summary>
-		/// The third date narrows the result to unsold stock. The two-argument overload leaves it
-		/// out.
+		/// The third date adds an UnSelled count of the stock unsold since then. The two-argument
+		/// overload leaves it out.
 		/// </summary>
 		public DataTable GetMdcMsgInfo(string nowDate, string lateDate, string unSelledDate)
 		{

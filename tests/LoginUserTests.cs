@@ -32,7 +32,7 @@ namespace CalmeVik.GBMMS.Tests
             object oldPath = Registry.GetValue(setupKey, "Path", null);
             object oldVersion = Registry.GetValue(setupKey, "Version", null);
             // CreateRegedit adds a backslash to the folder; MONO_IOMAP maps it to a separator.
-            string dir = Path.Combine(Path.GetTempPath(), "gbmms_a_setup");
+            string dir = Path.Combine(Path.GetTempPath(), "gbmms_setup");
             string appPath = dir + @"\";
             Directory.CreateDirectory(dir);
             File.Copy(DataBaseInfo.GetSysPath() + "BaseInfo.dll", appPath + "BaseInfo.dll", true);

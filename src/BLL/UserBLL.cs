@@ -66,7 +66,7 @@ namespace CalmeVik.GBMMS.BLL
             return Completed(db.ExecuteSql("delete from UserInfo"));
         }
 
-        // Compacts the database after the business data is deleted: reclaims the space of deleted rows, changes no row.
+        // Vacuums the database after the business data is deleted: frees the space of deleted rows for reuse and refreshes the statistics, changes no row.
         public void Adjust()
         {
             db.ExecuteSql("vacuum analyze");

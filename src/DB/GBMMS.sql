@@ -1,4 +1,4 @@
--- Area A: users, roles, permissions, system settings.
+-- Users, roles, permissions, system settings.
 CREATE TABLE UserInfo (ID integer PRIMARY KEY, Name text, Password text, RoleID integer, IsEffective boolean);
 CREATE TABLE Role (ID integer PRIMARY KEY, Name text);
 CREATE TABLE Permission (Code text PRIMARY KEY, Name text, PreCode text);
@@ -29,7 +29,7 @@ INSERT INTO SysDisposition VALUES
 ('ReportPrinter', '默认打印机'), ('BillReportPrinter', '默认打印机'), ('TicketPrinter', '默认打印机'),
 ('OutStorageSellReport', 'False'), ('InCountTogether', 'False'), ('IsPayDiscount', 'False'), ('MinDiscount', '90');
 
--- Area B: base entries, dictionaries, supply factories, supplier quoted items.
+-- Base entries, dictionaries, supply factories, supplier quoted items.
 -- BaseInfo.MdsType: X western, Z herbal, C common. NodeType: LB drug types, DW units, JX drug forms,
 -- RK in-storage types, GY suppliers, WL contact shops, CK outlets, JS payment ways, JG price codes.
 CREATE TABLE BaseInfo (MdsType varchar(1) NOT NULL, NodeType varchar(4) NOT NULL, Code text NOT NULL, Name text NOT NULL, ChsCode text, PRIMARY KEY (MdsType, NodeType, Code));
@@ -55,7 +55,7 @@ INSERT INTO BaseInfo (MdsType, NodeType, Code, Name, ChsCode) VALUES
 ('C', 'JG', '000001', '零售价', 'LSJ'),
 ('C', 'JG', '000002', '会员价', 'HYJ');
 
--- Area C: in-vouchers, draft lines, receiving history, purchase plans.
+-- In-vouchers, draft lines, receiving history, purchase plans.
 CREATE TABLE MdcInVouchers (ID text PRIMARY KEY, VoucherNo text, VoucherDate timestamp, InStorageType text, SupplyFactory text, InWorker text, IsIn boolean NOT NULL DEFAULT false, Memo text);
 CREATE TABLE MdcChsInVouchers (ID text PRIMARY KEY, VoucherNo text, VoucherDate timestamp, InStorageType text, SupplyFactory text, InWorker text, IsIn boolean NOT NULL DEFAULT false, Memo text);
 CREATE TABLE InStorage (InStorageID text, BarCode text, ChsCode text, Name text, Count integer, Price real, Standards text, LicenseTitle text, SupplyFactoryCode text, TypeCode text, UnitCode text, DrugFormCode text, ProductionFactoryCode text, ProductionDate timestamp, EffectiveDate timestamp, InDate timestamp, BatchNumber text, Worker text);
